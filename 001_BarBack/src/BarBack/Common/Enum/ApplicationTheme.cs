@@ -1,0 +1,13 @@
+using System;
+
+namespace BarBack.Common.Enum
+{
+    public enum ApplicationTheme
+    {
+        Dark,
+        Light,
+        Auto
+    }
+
+
+}

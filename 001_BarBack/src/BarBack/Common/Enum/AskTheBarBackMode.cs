@@ -1,0 +1,11 @@
+using System;
+
+namespace BarBack.Common.Enum
+{
+    public enum AskTheBarBackMode
+    {
+        Basic,
+        Advanced,
+        Flow
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BarBack.Common.Enum
+{
+    public enum MeasurementUnit
+    {
+        Imperial,
+        Metric
+    }
+}

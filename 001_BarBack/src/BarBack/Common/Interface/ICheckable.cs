@@ -1,0 +1,7 @@
+namespace BarBack.Common.Interface
+{
+    public interface ICheckable
+    {
+        bool IsChecked { get; set; }
+    }
+}

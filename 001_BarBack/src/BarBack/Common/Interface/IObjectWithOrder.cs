@@ -1,0 +1,7 @@
+namespace BarBack.Common.Interface
+{
+    public interface IObjectWithOrder
+    {
+        int Order { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BarBack.Common.Interface
+{
+    public interface IRefreshable
+    {
+        void Refresh();
+    }
+}

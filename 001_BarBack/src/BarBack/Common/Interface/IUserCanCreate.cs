@@ -1,0 +1,9 @@
+namespace BarBack.Common.Interface
+{
+    public interface IUserCanCreate
+    {
+        bool UserCanCreate { get; }
+
+        int MissingComponentsToCreate { get; }
+    }
+}

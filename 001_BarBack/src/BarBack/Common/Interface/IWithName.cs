@@ -1,0 +1,8 @@
+namespace BarBack.Common.Interface
+{
+    public interface IWithName
+    {
+        string Name { get; }
+        string AltName { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BarBack.Common.Interface
+{
+    public interface IWithTag
+    {
+        string Tag { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BarBack.Laboratory.Conversation
+{
+    public enum ConversationSpeaker
+    {
+        BarBack,
+        User
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace BarBack.Laboratory.Description
+{
+    public enum DescriptionType
+    {
+        None,
+        Size,
+        Strength,
+        Flavor
+    }
+}

@@ -1,0 +1,10 @@
+namespace BarBack.Laboratory.Image
+{
+    public enum PaintType
+    {
+        None,
+        Filter,
+        Gradient
+    }
+
+}

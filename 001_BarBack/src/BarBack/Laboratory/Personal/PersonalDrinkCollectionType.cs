@@ -1,0 +1,14 @@
+namespace BarBack.Laboratory.Personal
+{
+    public enum PersonalDrinkCollectionType
+    {
+        Description,
+        DrinkType,
+        DrinkPack,
+        Color,
+        Ingredient,
+        InStock,
+        RecentlyAdded,
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace BarBack.Page.Custom.Recipe.Editor
+{
+    public enum EditorMessageType
+    {
+        Acknowledgement,
+        Info,
+        Warning,
+        Error
+    }
+}

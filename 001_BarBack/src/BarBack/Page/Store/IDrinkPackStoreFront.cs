@@ -1,0 +1,7 @@
+namespace BarBack.Page.Store
+{
+    public interface IDrinkPackStoreFront
+    {
+        void OnPackAcquired(PackViewModel viewModel);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BarBack.Platform
+{
+    public enum PlatformOS
+    {
+        Android,
+        iOS
+    }
+
+}

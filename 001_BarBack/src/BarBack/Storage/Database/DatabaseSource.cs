@@ -1,0 +1,8 @@
+namespace BarBack.Storage.Database
+{
+    public enum DatabaseSource
+    {
+        Main,
+        User
+    }
+}

@@ -1,0 +1,10 @@
+namespace BarBack.Storage.Database.Query
+{
+    enum QueryClauseType
+    {
+        Equals,
+        NotEquals,
+        In,
+        NotIn
+    }
+}

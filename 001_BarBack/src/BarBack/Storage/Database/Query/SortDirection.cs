@@ -1,0 +1,8 @@
+namespace BarBack.Storage.Database.Query
+{
+    enum SortDirection
+    {
+        ASC,
+        DESC
+    }
+}

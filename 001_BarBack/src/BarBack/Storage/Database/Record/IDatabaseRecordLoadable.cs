@@ -1,0 +1,7 @@
+namespace BarBack.Storage.Database.Record
+{
+    public interface IDatabaseRecordLoadable
+    {
+        void LoadFromDatabaseRecord(IDatabaseRecord dbr);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BarBack.Storage.Database.Record
+{
+    public interface IDatabaseRecordWithContextKey : IDatabaseRecord
+    {
+        string DatabaseTableContextKeyColumnName { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BarBack.Storage.Database.Record
+{
+    public interface IDatabaseRecordWithTag : IDatabaseRecord
+    {
+        string DatabaseTableTagColumnName { get; }
+        string Tag { get; }
+    }
+}

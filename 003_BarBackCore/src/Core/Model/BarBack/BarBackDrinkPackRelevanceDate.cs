@@ -1,0 +1,142 @@
+using BarBack.Common.Enum;
+using BarBack.Common.Utility;
+using BarBack.Infrastructure.Enum;
+using BarBack.Infrastructure.Interface;
+using BarBack.Infrastructure.Query;
+using System;
+using System.Collections.Generic;
+
+namespace BarBack.Core.Model.BarBackModel
+{
+    [System.Diagnostics.DebuggerDisplay("{Tag} ({ID})")]
+    public class BarBackDrinkPackRelevanceDate : IBarBackModel, IDatabaseRecordWithTag
+    {
+        #region CONSTANTS
+
+        private static string DB_TABLE_NAME = "tbl_DrinkPackRelevanceDate";
+        private static string DB_COLUMN_NAME_PREFIX = "dpd_";
+        private static string DB_COLUMN_NAME_PKEY = DB_COLUMN_NAME_PREFIX + "id_pkey";
+        private static string DB_COLUMN_NAME_TAG = DB_COLUMN_NAME_PREFIX + "tag";
+        private static string DB_COLUMN_NAME_PACK_ID_FKEY = DB_COLUMN_NAME_PREFIX + "pack_id_fkey";
+        private static string DB_COLUMN_NAME_START_DATE_MONTH = DB_COLUMN_NAME_PREFIX + "start_date_month";
+        private static string DB_COLUMN_NAME_START_DATE_DAY = DB_COLUMN_NAME_PREFIX + "start_date_day";
+        private static string DB_COLUMN_NAME_END_DATE_MONTH = DB_COLUMN_NAME_PREFIX + "end_date_month";
+        private static string DB_COLUMN_NAME_END_DATE_DAY = DB_COLUMN_NAME_PREFIX + "end_date_day";
+
+        private int START_DATE_H = 00; //MIDNIGHT
+        private int START_DATE_M = 00;
+        private int START_DATE_S = 01;
+        private int END_DATE_H = 23;
+        private int END_DATE_M = 59;
+        private int END_DATE_S = 59;
+
+        #endregion
+
+        #region PROPERTIES
+        
+        public int DrinkPackID { get; private set; }
+        public int StartDateMonth { get; private set; }
+        public int StartDateDay { get; private set; }
+        public int EndDateMonth { get; private set; }
+        public int EndDateDay { get; private set; }
+
+        public DateTime StartDate
+        {
+            get
+            {
+                if (StartDateMonth < 0 || StartDateDay < 0) return DateTime.MinValue;
+
+                return DateUtility.CreateDate(DateTime.Now.Year, StartDateMonth, StartDateDay, START_DATE_H, START_DATE_M, START_DATE_S);
+            }
+        }
+
+        public DateTime EndDate
+        {
+            get
+            {
+                if (EndDateMonth < 0 || EndDateDay < 0) return DateTime.MinValue;
+
+                return DateUtility.CreateDate(DateTime.Now.Year, EndDateMonth, EndDateDay, END_DATE_H, END_DATE_M, END_DATE_S);
+            }
+        }
+
+        #endregion
+
+        #region CONSTRUCTORS
+
+        public BarBackDrinkPackRelevanceDate()
+        {
+            ID = -1;
+            DrinkPackID = -1;
+            StartDateMonth = -1;
+            StartDateDay = -1;
+            EndDateMonth = -1;
+            EndDateDay = -1;
+        }
+
+        #endregion
+
+        #region INTERFACE IBarBackModel
+
+        public int ID { get; private set; }
+        public string Name => Tag;
+        public string Tag { get; private set; }
+
+        public string AltName => Name;
+        public string[] AltNames => new string[] { Name };
+
+        #endregion
+
+        #region INTERFACE IDatabaseRecord
+
+        DatabaseSource     IDatabaseRecord.DatabaseSource => DatabaseSource.BarBack;
+        string             IDatabaseRecord.DatabaseTableName => DB_TABLE_NAME;
+        string             IDatabaseRecord.DatabaseTablePKeyColumnName => DB_COLUMN_NAME_PKEY;
+        string            IDatabaseRecordWithTag.DatabaseTableTagColumnName => DB_COLUMN_NAME_TAG;
+        string             IDatabaseRecord.DatabaseTableColumnPrefix => DB_COLUMN_NAME_PREFIX;
+
+        List<string>       IDatabaseRecord.QuerySelectColumns => new List<string>(){
+                                                                                   DB_COLUMN_NAME_PKEY,
+                                                                                   DB_COLUMN_NAME_TAG,
+                                                                                   DB_COLUMN_NAME_PACK_ID_FKEY,
+                                                                                   DB_COLUMN_NAME_START_DATE_MONTH,
+                                                                                   DB_COLUMN_NAME_START_DATE_DAY,
+                                                                                   DB_COLUMN_NAME_END_DATE_MONTH,
+                                                                                   DB_COLUMN_NAME_END_DATE_DAY
+        };
+
+        Dictionary<string, object> IDatabaseRecord.QuerySelectValues
+        {
+            get
+            {
+                Dictionary<string, object> retVal = new Dictionary<string, object>();
+
+                if (ID >= 0) retVal.Add(DB_COLUMN_NAME_PKEY, ID);
+                if (Tag != null) retVal.Add(DB_COLUMN_NAME_TAG, Tag);
+                if (DrinkPackID > 0) retVal.Add(DB_COLUMN_NAME_PACK_ID_FKEY, DrinkPackID);
+                if (StartDateMonth > 0) retVal.Add(DB_COLUMN_NAME_START_DATE_MONTH, StartDateMonth);
+                if (StartDateDay > 0) retVal.Add(DB_COLUMN_NAME_START_DATE_DAY, StartDateDay);
+                if (EndDateMonth > 0) retVal.Add(DB_COLUMN_NAME_END_DATE_MONTH, EndDateMonth);
+                if (EndDateDay > 0) retVal.Add(DB_COLUMN_NAME_END_DATE_DAY, EndDateDay);
+
+                return retVal;
+            }
+        }
+
+
+        void IDatabaseRecord.LoadFromResult(DatabaseQueryResult r)
+        {
+            if (r == null) return;
+
+            ID = r.ReadInt(DB_COLUMN_NAME_PKEY);
+            Tag = r.ReadString(DB_COLUMN_NAME_TAG);
+            DrinkPackID = r.ReadInt(DB_COLUMN_NAME_PACK_ID_FKEY);
+            StartDateMonth = r.ReadInt(DB_COLUMN_NAME_START_DATE_MONTH);
+            StartDateDay = r.ReadInt(DB_COLUMN_NAME_START_DATE_DAY);
+            EndDateMonth = r.ReadInt(DB_COLUMN_NAME_END_DATE_MONTH);
+            EndDateDay = r.ReadInt(DB_COLUMN_NAME_END_DATE_DAY);
+        }
+
+        #endregion
+    }
+}

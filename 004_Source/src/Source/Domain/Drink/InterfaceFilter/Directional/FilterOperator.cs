@@ -1,0 +1,8 @@
+namespace BarBack.Domain.Drink.Filter.Directional
+{
+    public enum FilterOperator
+    {
+        And,
+        Or
+    }
+}

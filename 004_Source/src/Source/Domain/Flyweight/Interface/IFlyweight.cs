@@ -1,0 +1,7 @@
+namespace BarBack.Domain.Flyweight.Interface
+{
+    public interface IFlyweight
+    {
+        void ClearCache();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BarBack.Domain.Laboratory.Conversation
+{
+    public enum ConversationSpeaker
+    {
+        BarBack,
+        User
+    }
+}

@@ -1,0 +1,13 @@
+namespace BarBack.Domain.Laboratory.Personal
+{
+    public enum PersonalDrinkCollectionType
+    {
+        Description,
+        DrinkType,
+        DrinkPack,
+        Color,
+        Ingredient,
+        InStock,
+        RecentlyAdded
+    }
+}

@@ -1,0 +1,8 @@
+namespace BarBack.Infrastructure.Enum
+{
+	public enum DatabaseSource
+	{
+		Main,
+		User,
+	}
+}

@@ -1,0 +1,8 @@
+namespace BarBack.Infrastructure.Enum
+{
+	public enum DatabaseUpdateType
+	{
+		Replace,
+		Script,
+	}
+}

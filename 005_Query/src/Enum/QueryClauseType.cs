@@ -1,0 +1,10 @@
+namespace BarBack.Infrastructure.Enum
+{
+	public enum QueryClauseType
+	{
+		Equals,
+		NotEquals,
+		In,
+		NotIn,
+	}
+}

@@ -1,0 +1,8 @@
+namespace BarBack.Infrastructure.Enum
+{
+	public enum SortDirection
+	{
+		ASC,
+		DESC,
+	}
+}

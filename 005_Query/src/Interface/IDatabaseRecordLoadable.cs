@@ -1,0 +1,8 @@
+namespace BarBack.Infrastructure.Interface
+{
+	public interface IDatabaseRecordLoadable
+	{
+		// -------------------------------------------------------
+		void LoadFromDatabaseRecord(IDatabaseRecord dbr);
+	}
+}
