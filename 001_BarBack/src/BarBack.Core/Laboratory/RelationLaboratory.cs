@@ -1,5 +1,6 @@
 using BarBack.Common.Interface;
 using BarBack.Core.Context.BarBackContext;
+using BarBack.Core.Context.Interface;
 using BarBack.Core.Drink.Interface;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Definition;

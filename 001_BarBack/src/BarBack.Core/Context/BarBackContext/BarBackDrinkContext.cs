@@ -19,7 +19,7 @@ namespace BarBack.Core.Context.BarBackContext
     //This is the BarBackDrink's context (model controller!)
     //All parsing and access of a BarBackDrink or its children should funnel through this class
     [DebuggerDisplay("{Model.Name} ({ContextKey})")]
-    public class BarBackDrinkContext : BaseDrinkContext, IBarBackContext<BarBackDrink>
+    public class BarBackDrinkContext : BaseDrinkContext, IContext<IBarBackModel>, IBarBackContext<IBarBackModel>, IBarBackContext<BarBackDrink>, IContext<BarBackDrink>
     {
         #region Constants
         public new static string CONTEXTKEY_PREFIX = "m";

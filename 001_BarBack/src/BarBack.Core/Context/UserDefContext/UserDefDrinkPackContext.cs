@@ -16,7 +16,7 @@ namespace BarBack.Core.Context.UserDefContext
     //This is the UserDefDrinkPack's context (model controller!)
     //All parsing and access of a UserDefDrinkPack or its UserDefinedDrink + UserDefInstruction object should funnel through this class
     [DebuggerDisplay("{Model.Name} ({ContextKey})")]
-    public class UserDefDrinkPackContext : IUserDefContext<UserDefDrinkPack>, IDrinkPack
+    public class UserDefDrinkPackContext : IContext<IModel>, IWithID, IContext<IUserDefModel>, IUserDefContext<IUserDefModel>, IUserDefContext<UserDefDrinkPack>, IContext<UserDefDrinkPack>, IDatabaseRecordLoadable, IDrinkPack, IUserCanOwn, IWithName
     {
         #region Constants
         //Disambiguate keys between BarBack and UserDefined

@@ -15,7 +15,7 @@ namespace BarBack.Core.Context.UserDefContext
     //This is the UserDefInstruction's context (model controller!)
     //All parsing and access of a UserDefInstruction or its children should funnel through this class
     [DebuggerDisplay("{Model.ID}: {Glass.Name} - {Activity.Name} {Quantity.Name} {Ingredient.Name} (Model.Order)")]
-    public class UserDefInstructionContext : BaseInstructionContext, IUserDefContext<UserDefInstruction>
+    public class UserDefInstructionContext : BaseInstructionContext, IContext<IUserDefModel>, IUserDefContext<UserDefInstruction>
     {
         #region IDrinkInstruction
 

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Xamarin.Forms;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Interface;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.Interface;
-using BarBack.Resource;
 using BarBack.Storage.Database;
 using BarBack.Common.Interface;
-using BarBack.Storage.Database.Record.Matcher;
 using BarBack.Storage.Database.Query;
 using BarBack.Storage.Database.Record;
 

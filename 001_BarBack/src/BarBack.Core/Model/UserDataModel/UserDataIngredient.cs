@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Xamarin.Forms;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Interface;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.Interface;
-using BarBack.Resource;
 using BarBack.Storage.Database;
 using BarBack.Common.Interface;
-using BarBack.Storage.Database.Record.Matcher;
 using BarBack.Storage.Database.Query;
 using BarBack.Storage.Database.Record;
 
@@ -51,7 +48,7 @@ namespace BarBack.Core.Model.UserDataModel
                 if (this.m_IsOwnedByUser == value) { return; }
                 this.m_IsOwnedByUser = value;
                 this.IsOwnedByUserTimestamp = DateTime.Now;
-                FlyweightManager.GetUserDataFlyweight<UserDataGlass>().Commit(this);
+                FlyweightManager.GetUserDataFlyweight<UserDataIngredient>().Commit(this);
             }
         }
         public DateTime IsOwnedByUserTimestamp { get; set; }

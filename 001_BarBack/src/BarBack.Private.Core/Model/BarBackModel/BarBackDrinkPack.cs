@@ -10,7 +10,6 @@ using BarBack.Storage.Database.Query;
 using BarBack.Common.Interface;
 using BarBack.Core.Flyweight.Interface;
 using BarBack.Core.Model.Interface;
-using BarBack.Core.Model.BarBackModel.Manager;
 using BarBack.Common.Enum;
 
 namespace BarBack.Core.Model.BarBackModel

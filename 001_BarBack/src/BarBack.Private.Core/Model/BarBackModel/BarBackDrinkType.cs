@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using Xamarin.Forms;
 
 using BarBack.Storage.Database;
 using BarBack.Storage.Database.Record;
@@ -9,7 +8,6 @@ using BarBack.Storage.Database.Query;
 using BarBack.Common.Interface;
 using BarBack.Core.Flyweight.Interface;
 using BarBack.Core.Model.Interface;
-using BarBack.Core.Model.BarBackModel.Manager;
 
 namespace BarBack.Core.Model.BarBackModel
 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 
 using BarBack.Common.Interface;
 using BarBack.Core.Flyweight.Interface;
-using BarBack.Core.Model.BarBackModel.Manager;
 using BarBack.Core.Model.Interface;
 using BarBack.Laboratory.Image.DrinkBuilder;
 using BarBack.Storage.Database;

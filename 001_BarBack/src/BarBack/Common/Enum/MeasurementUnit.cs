@@ -5,6 +5,7 @@ namespace BarBack.Common.Enum
     public enum MeasurementUnit
     {
         Imperial,
-        Metric
+        Metric,
+        US = Imperial
     }
 }

@@ -9,6 +9,7 @@ namespace BarBack.Laboratory.Personal
         Ingredient,
         InStock,
         RecentlyAdded,
+        None,
     }
 
 }

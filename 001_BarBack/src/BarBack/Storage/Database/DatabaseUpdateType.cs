@@ -14,6 +14,11 @@ namespace BarBack.Storage.Database
         /// <summary>
         /// Apply changes to the database bit by bit through SQL scripts.
         /// </summary>
-        Script
+        Script,
+
+        /// <summary>
+        /// A Replace is done before the connection to the database is opened.
+        /// </summary>
+        PreConnection = Replace
     }
 }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Linq;
-using Xamarin.Forms;
 
 namespace BarBack.Core.Drink
 {

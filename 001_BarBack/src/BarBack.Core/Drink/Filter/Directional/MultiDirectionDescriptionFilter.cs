@@ -1,4 +1,3 @@
-using BarBack.Common.Extension;
 using BarBack.Laboratory.Description;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
-using BarBack.Core.Utils;
 using System;
 using BarBack.Core.Drink;
-using BarBack.Core.Solution;
 using BarBack.Page.Recipe;
 
 namespace BarBack.Laboratory.Personal

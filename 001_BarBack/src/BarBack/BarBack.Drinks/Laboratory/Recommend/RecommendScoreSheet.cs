@@ -1,6 +1,5 @@
 using BarBack.Core.Drink.Interface;
 using BarBack.Core.Score;
-using BarBack.Core.Utils;
 
 namespace BarBack.Laboratory.Recommend
 {

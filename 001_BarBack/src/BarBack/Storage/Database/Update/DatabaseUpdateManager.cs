@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BarBack.Core.Context;
+using BarBackContext = BarBack.Core.Context.BarBackContext;
 using BarBack.Platform;
 
 namespace BarBack.Storage.Database.Update

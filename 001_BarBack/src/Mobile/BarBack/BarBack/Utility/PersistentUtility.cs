@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BarBack.Common.Extension;
 using BarBack.Core.Drink;
 using BarBack.Core.Drink.Interface;
 using BarBack.Core.Flyweight;

@@ -1,6 +1,6 @@
 using BarBack.Common.Interface;
 
-namespace BarBack.Domain.Context.Interface
+namespace BarBack.Core.Context.Interface
 {
     public interface IInventoryItem : IUserCanOwn
     {

@@ -1,4 +1,4 @@
-namespace BarBack.Domain.Drink.Filter.Directional
+namespace BarBack.Core.Drink.Filter.Directional
 {
     public enum FilterOperator
     {

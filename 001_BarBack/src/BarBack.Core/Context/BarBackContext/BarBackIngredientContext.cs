@@ -3,19 +3,21 @@ using BarBack.Common.Interface;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.Interface;
 using BarBack.Core.Model.UserDataModel;
-using BarBack.Domain.Context.Interface;
-using BarBack.Domain.Flyweight;
-using BarBack.Domain.Flyweight.Interface;
-using BarBack.Infrastructure.Interface;
+using BarBack.Core.Context.Interface;
+using BarBack.Core.Flyweight;
+using BarBack.Core.Flyweight.Interface;
+using BarBack.Storage.Database.Record;
 
 using System;
 using System.Diagnostics;
 
-namespace BarBack.Domain.Context.BarBackContext
+namespace BarBack.Core.Context.BarBackContext
 {
     [DebuggerDisplay("{Model.Name} ({ContextKey})")]
-    public class BarBackIngredientContext : IBarBackContext<BarBackIngredient>, IInventoryItem
+    public class BarBackIngredientContext : IContext<IBarBackModel>, IWithID, IBarBackContext<IBarBackModel>, IBarBackContext<BarBackIngredient>, IContext<BarBackIngredient>, IDatabaseRecordLoadable, IInventoryItem, IUserCanOwn
     {
+        public static string CONTEXTKEY_PREFIX = "m";
+
         public UserDataIngredient UserData
         {
             get
@@ -37,7 +39,7 @@ namespace BarBack.Domain.Context.BarBackContext
         {
             get
             {
-                return string.Format("{0}{1}", Constants.CONTEXT_KEY_BARBACK_PREFIX, Model.ID);
+                return string.Format("{0}{1}", CONTEXTKEY_PREFIX, Model.ID);
             }
         }
 

@@ -2,18 +2,17 @@ using BarBack.Common;
 using BarBack.Common.Interface;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.Interface;
-using BarBack.Domain.Context.Base;
-using BarBack.Domain.Context.Exception;
-using BarBack.Domain.Context.Interface;
-using BarBack.Domain.Flyweight;
-using BarBack.Domain.Flyweight.Interface;
+using BarBack.Core.Context.Base;
+using BarBack.Core.Context.Interface;
+using BarBack.Core.Flyweight;
+using BarBack.Core.Flyweight.Interface;
 
 using System.Diagnostics;
 
-namespace BarBack.Domain.Context.BarBackContext
+namespace BarBack.Core.Context.BarBackContext
 {
     [DebuggerDisplay("{Model.ID}: {Glass.Name} - {Activity.Name} {Quantity.Name} {Ingredient.Name} (Model.Order)")]
-    public class BarBackInstructionContext : BaseInstructionContext, IBarBackContext<BarBackInstruction>
+    public class BarBackInstructionContext : BaseInstructionContext, IContext<IBarBackModel>, IBarBackContext<IBarBackModel>, IBarBackContext<BarBackInstruction>, IContext<BarBackInstruction>
     {
         public override BarBackGlassContext Glass
         {

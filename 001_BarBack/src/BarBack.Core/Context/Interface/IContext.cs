@@ -1,8 +1,8 @@
 using BarBack.Common.Interface;
 using BarBack.Core.Model.Interface;
-using BarBack.Domain.Flyweight.Interface;
+using BarBack.Core.Flyweight.Interface;
 
-namespace BarBack.Domain.Context.Interface
+namespace BarBack.Core.Context.Interface
 {
     public interface IContext<T> : IWithID
         where T : IModel
