@@ -68,7 +68,7 @@ namespace BarBack.Utility
             return result;
         }
 
-        public static T SelectRandomFromList<T>(List<T> list)
+        public static T SelectRandomFromList<T>(this List<T> list)
         {
             if (list == null || list.Count == 0)
             {

@@ -26,7 +26,7 @@ namespace BarBack.Utility
             }
         }
 
-        public static float GetRoundFloat(float val, int decimals)
+        public static float GetRoundFloat(this float val, int decimals)
         {
             return (float)Math.Round(val, decimals);
         }
