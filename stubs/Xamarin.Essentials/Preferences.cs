@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials (package Xamarin.Essentials): Preferences.
-// Values are kept in a file in the app's data folder; each line holds key, type and value.
+// Values are kept in a file in the app's data folder (each line holds key, type and value), read once and written on each change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,10 +21,12 @@ namespace Xamarin.Essentials
         public static string DataFolder
         {
             get { return m_DataFolder; }
-            set { lock (m_Lock) { m_DataFolder = value; } }
+            set { lock (m_Lock) { m_DataFolder = value; m_Values = null; } }
         }
 
         private static string FilePath => Path.Combine(m_DataFolder, FILE_NAME);
+
+        private static Dictionary<string, (string Type, string Value)> m_Values;
 
         public static bool ContainsKey(string key)
         {
@@ -96,7 +98,13 @@ namespace Xamarin.Essentials
 
         private static Dictionary<string, (string Type, string Value)> Load()
         {
+            if (m_Values != null)
+            {
+                return m_Values;
+            }
+
             var values = new Dictionary<string, (string Type, string Value)>();
+            m_Values = values;
             if (!File.Exists(FilePath))
             {
                 return values;
