@@ -1,0 +1,52 @@
+// Stand-in for Rg.Plugins.Popup: the popup animations the app's XAML declares (kept as values; nothing moves).
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Interfaces.Animations
+{
+    public interface IPopupAnimation
+    {
+    }
+}
+
+namespace Rg.Plugins.Popup.Enums
+{
+    public enum MoveAnimationOptions
+    {
+        Center,
+        Left,
+        Right,
+        Top,
+        Bottom,
+    }
+}
+
+namespace Rg.Plugins.Popup.Animations
+{
+    using Rg.Plugins.Popup.Enums;
+    using Rg.Plugins.Popup.Interfaces.Animations;
+
+    public abstract class BaseAnimation : IPopupAnimation
+    {
+        public uint DurationIn { get; set; } = 200;
+        public uint DurationOut { get; set; } = 200;
+        public Easing EasingIn { get; set; } = Easing.Linear;
+        public Easing EasingOut { get; set; } = Easing.Linear;
+    }
+
+    public class FadeAnimation : BaseAnimation
+    {
+        public bool HasBackgroundAnimation { get; set; } = true;
+    }
+
+    public class MoveAnimation : FadeAnimation
+    {
+        public MoveAnimationOptions PositionIn { get; set; }
+        public MoveAnimationOptions PositionOut { get; set; }
+    }
+
+    public class ScaleAnimation : MoveAnimation
+    {
+        public double ScaleIn { get; set; } = 0.8;
+        public double ScaleOut { get; set; } = 0.8;
+    }
+}
