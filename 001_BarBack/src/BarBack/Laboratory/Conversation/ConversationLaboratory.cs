@@ -78,8 +78,7 @@ namespace BarBack.Laboratory.Conversation
                     "I'll only pick from the recipes you own.",
                     "I'll stick to the recipes in your book.",
                     "Everything I suggest comes from your own recipe book."
-                })),
-                GetStrengthPrompt()
+                }))
             };
         }
 
@@ -116,6 +115,9 @@ namespace BarBack.Laboratory.Conversation
 
         #region Paths
 
+        // Strength (proof) is asked last on every path: ScoreSet.Add halves a proof the added set doesn't have,
+        // so a proof answer given before the flavor answers would shrink with each of them.
+
         // spirit family (hero), then the spirit itself (ingredient), then a flavor note
         private static List<IConversationPart> GetSpiritPath()
         {
@@ -124,6 +126,7 @@ namespace BarBack.Laboratory.Conversation
                 GetSpiritFamilyPrompt(),
                 GetSpiritPrompt(),
                 GetFlavorNotePrompt(),
+                GetStrengthPrompt(),
                 GetClosing(),
                 GetResultsBubble()
             };
@@ -137,6 +140,7 @@ namespace BarBack.Laboratory.Conversation
                 GetTastePrompt(),
                 GetFlavorNotePrompt(),
                 GetTemperaturePrompt(),
+                GetStrengthPrompt(),
                 GetClosing(),
                 GetResultsBubble()
             };
@@ -149,6 +153,7 @@ namespace BarBack.Laboratory.Conversation
             {
                 GetMoodPrompt(),
                 GetDrinkTypePrompt(),
+                GetStrengthPrompt(),
                 GetClosing(),
                 GetResultsBubble()
             };
@@ -168,7 +173,7 @@ namespace BarBack.Laboratory.Conversation
                 NeutralResponse("Doesn't matter", "Strength doesn't matter.")
             };
 
-            return new ConversationPrompt("First things first: how strong are we going?", responses);
+            return new ConversationPrompt("One last thing: how strong are we going?", responses);
         }
 
         private static ConversationPrompt GetSpiritFamilyPrompt()
