@@ -65,6 +65,11 @@ namespace BarBack.Laboratory.Recommend
             List<RecommendScoreSheet> sheets = new List<RecommendScoreSheet>();
             foreach (IDrink drink in parameters.DrinkCollection)
             {
+                if (drink == null)
+                {
+                    continue;
+                }
+
                 RecommendScoreSheet sheet = new RecommendScoreSheet(drink, scoreSets[drink.ContextKey]);
 
                 if (flavorTags.Count > 0)
