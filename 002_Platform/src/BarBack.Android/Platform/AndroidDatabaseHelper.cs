@@ -1,14 +1,14 @@
 using System;
 using System.IO;
-using BarBack.Infrastructure.Interface;
+using BarBack.Platform;
 using SQLite;
 using Android.Content;
 
 namespace BarBack.Droid.Platform
 {
-    public class AndroidDatabaseHelper : IDatabaseHelper
+    public class AndroidDatabaseHelper : IPlatformDatabaseHelper
     {
-        static string DATABASE_DIRECTORY = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        static string DATABASE_DIRECTORY => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 
         private Context Context { get; set; }
 
