@@ -89,24 +89,24 @@ INSERT INTO tbl_IngredientType VALUES
     (6, 'INGREDIENTTYPE_OTHER', 'Other', 0),
     (7, 'INGREDIENTTYPE_WINE', 'Wines', 24);
 
--- gls_alt_name is the display name; a glass with one is listed in the Inventory
+-- gls_alt_name is the short name; a glass with one is listed in the Inventory
 INSERT INTO tbl_Glass VALUES
-    (1, 'GLASS_MIXING_TIN', 'Mixing Tin', 'Shaker Tin', 28.0),
+    (1, 'GLASS_MIXING_TIN', 'Shaker Tin', 'Mixing Tin', 28.0),
     (2, 'GLASS_MIXING_GLASS', 'Mixing Glass', 'Mixing Glass', 18.0),
     (3, 'GLASS_BLENDER', 'Blender', 'Blender', 48.0),
-    (4, 'GLASS_ROCKS', 'Rocks', 'Rocks Glass', 10.0),
-    (5, 'GLASS_HIGHBALL', 'Highball', 'Highball Glass', 12.0),
-    (6, 'GLASS_COLLINS', 'Collins', 'Collins Glass', 14.0),
-    (7, 'GLASS_MARTINI', 'Martini', 'Martini Glass', 8.0),
-    (8, 'GLASS_MARGARITA', 'Margarita', 'Margarita Glass', 12.0),
-    (9, 'GLASS_SHOT', 'Shot', 'Shot Glass', 1.5),
-    (10, 'GLASS_SHOOTERS', 'Shooter', 'Shooter Glass', 3.0),
-    (11, 'GLASS_CHAMPAGNE_FLUTE', 'Champagne Flute', 'Champagne Flute', 6.0),
+    (4, 'GLASS_ROCKS', 'Rocks Glass', 'Rocks', 10.0),
+    (5, 'GLASS_HIGHBALL', 'Highball Glass', 'Highball', 12.0),
+    (6, 'GLASS_COLLINS', 'Collins Glass', 'Collins', 14.0),
+    (7, 'GLASS_MARTINI', 'Martini Glass', 'Martini', 8.0),
+    (8, 'GLASS_MARGARITA', 'Margarita Glass', 'Margarita', 12.0),
+    (9, 'GLASS_SHOT', 'Shot Glass', 'Shot', 1.5),
+    (10, 'GLASS_SHOOTERS', 'Shooter Glass', 'Shooter', 3.0),
+    (11, 'GLASS_CHAMPAGNE_FLUTE', 'Champagne Flute', 'Flute', 6.0),
     (12, 'GLASS_COPPER_MUG', 'Copper Mug', 'Copper Mug', 14.0),
-    (13, 'GLASS_HURRICANE', 'Hurricane', 'Hurricane Glass', 20.0),
-    (14, 'GLASS_IRISH_COFFEE_MUG', 'Irish Coffee Mug', 'Irish Coffee Mug', 8.0),
-    (15, 'GLASS_PINT', 'Pint', 'Pint Glass', 16.0),
-    (16, 'GLASS_COUPE', 'Coupe', 'Coupe Glass', 6.0);
+    (13, 'GLASS_HURRICANE', 'Hurricane Glass', 'Hurricane', 20.0),
+    (14, 'GLASS_IRISH_COFFEE_MUG', 'Irish Coffee Mug', 'Coffee Mug', 8.0),
+    (15, 'GLASS_PINT', 'Pint Glass', 'Pint', 16.0),
+    (16, 'GLASS_COUPE', 'Coupe Glass', 'Coupe', 6.0);
 
 INSERT INTO tbl_GlassAlternative (gla_glass_id_fkey, gla_glass_alt_id_fkey, gla_priority) VALUES
     (6, 5, 1),      -- Collins -> Highball
@@ -122,19 +122,20 @@ INSERT INTO tbl_GlassAlternative (gla_glass_id_fkey, gla_glass_alt_id_fkey, gla_
     (14, 4, 1),     -- Irish Coffee Mug -> Rocks
     (15, 6, 1);     -- Pint -> Collins
 
--- act_text + quantity + ingredient, then act_glass_preposition + glass; act_glass_follows_text puts the glass
--- right after the text instead ("Fill the Highball Glass with Ice")
+-- an instruction reads: act_text, quantity text and ingredient, then act_glass_preposition and the glass
+-- ("Add 2 oz Vodka to the Highball Glass"); with act_glass_follows_text the glass comes right after the text
+-- ("Fill the Highball Glass with Ice")
 INSERT INTO tbl_Activity VALUES
     (1, 'ACTIVITY_ADD', 'Add', 'Add', 'to the', 0, 0, 0, 0),
-    (2, 'ACTIVITY_BLEND', 'Blend', 'Blend', 'in the', 1, 0, 0, 0),
-    (3, 'ACTIVITY_FILL', 'Fill', 'Fill', 'with', 1, 0, 0, 0),
-    (4, 'ACTIVITY_GARNISH', 'Garnish', 'Garnish', 'with', 1, 0, 0, 0),
+    (2, 'ACTIVITY_BLEND', 'Blend', 'Blend', 'in the', 0, 0, 0, 0),
+    (3, 'ACTIVITY_FILL', 'Fill', 'Fill', 'the', 1, 0, 0, 0),
+    (4, 'ACTIVITY_GARNISH', 'Garnish', 'Garnish', 'the', 1, 0, 0, 0),
     (5, 'ACTIVITY_MUDDLE', 'Muddle', 'Muddle', 'in the', 0, 0, 0, 0),
-    (6, 'ACTIVITY_RIM', 'Rim', 'Rim', 'with', 1, 0, 0, 0),
+    (6, 'ACTIVITY_RIM', 'Rim', 'Rim', 'the', 1, 0, 0, 0),
     (7, 'ACTIVITY_SPOON_FLOAT_LIGHT', 'Float', 'Gently float', 'on top of the drink in the', 0, 0, 0, 0),
     (8, 'ACTIVITY_SPOON_FLOAT_HEAVY', 'Sink', 'Slowly pour', 'down the side of the', 0, 0, 0, 0),
-    (9, 'ACTIVITY_TOP', 'Top', 'Top', 'with', 1, 0, 0, 0),
-    (10, 'ACTIVITY_WASH', 'Rinse', 'Rinse', 'with', 1, 0, 0, 0),
+    (9, 'ACTIVITY_TOP', 'Top', 'Top', 'the', 1, 0, 0, 0),
+    (10, 'ACTIVITY_WASH', 'Rinse', 'Rinse', 'the', 1, 0, 0, 0),
     (11, 'ACTIVITY_POUR', 'Pour', 'Pour', 'into the', 0, 0, 1, 1),
     (12, 'ACTIVITY_SWIRL_AND_STRAIN', 'Swirl and strain', 'Swirl and strain', 'into the', 0, 0, 1, 0),
     (13, 'ACTIVITY_SWIRL_AND_POUR', 'Swirl and pour', 'Swirl and pour', 'into the', 0, 0, 1, 1),
@@ -147,11 +148,11 @@ INSERT INTO tbl_Activity VALUES
 INSERT INTO tbl_Quantity (qnt_tag, qnt_desc, qnt_size_ounces, qnt_instruction_text_imperial, qnt_instruction_text_metric) VALUES
     ('QUANTITY_NONE', 'None', 0.0, '', ''),
     ('QUANTITY_INTO', 'Into', 0.0, '', ''),
-    ('QUANTITY_GARNISH', 'Garnish', 0.0, '', ''),
+    ('QUANTITY_GARNISH', 'Garnish', 0.0, 'with', 'with'),
     ('QUANTITY_MIXING_ICE', 'Mixing ice', 0.0, 'a scoop of', 'a scoop of'),
     ('QUANTITY_WHISPER', 'Whisper', 0.05, 'a whisper of', 'a whisper of'),
-    ('QUANTITY_FILL', 'Fill', 4.0, 'the rest with', 'the rest with'),
-    ('QUANTITY_FILL_ICE', 'Fill with ice', 0.0, '', ''),
+    ('QUANTITY_FILL', 'Fill', 4.0, 'with', 'with'),
+    ('QUANTITY_FILL_ICE', 'Fill with ice', 0.0, 'with', 'with'),
     ('QUANTITY_HALFWAY_FILL', 'Halfway fill', 2.0, 'halfway with', 'halfway with'),
     ('QUANTITY_1-2_DROPS', '1-2 drops', 0.02, '1-2 drops', '1-2 drops'),
     ('QUANTITY_2-4_DROPS', '2-4 drops', 0.04, '2-4 drops', '2-4 drops'),
@@ -175,7 +176,7 @@ INSERT INTO tbl_Quantity (qnt_tag, qnt_desc, qnt_size_ounces, qnt_instruction_te
     ('QUANTITY_HALF_PINT', 'Half pint', 8.0, '1/2 pint', '25 cl'),
     ('QUANTITY_PINT', 'Pint', 16.0, '1 pint', '50 cl'),
     ('QUANTITY_SCOOP', 'Scoop', 4.0, '1 scoop', '1 scoop'),
-    ('QUANTITY_TOP', 'Top', 1.0, 'a splash of', 'a splash of'),
+    ('QUANTITY_TOP', 'Top', 1.0, 'with', 'with'),
     ('QUANTITY_DASH', 'Dash', 0.03, 'a dash of', 'a dash of'),
     ('QUANTITY_SPLASH', 'Splash', 0.25, 'a splash of', 'a splash of'),
     ('QUANTITY_1/4_OUNCE', '1/4 ounce', 0.25, '1/4 oz', '0.75 cl'),
@@ -202,7 +203,7 @@ INSERT INTO tbl_Quantity (qnt_tag, qnt_desc, qnt_size_ounces, qnt_instruction_te
     ('QUANTITY_3_2/3_OUNCES', '3 2/3 ounces', 3.67, '3 2/3 oz', '11 cl'),
     ('QUANTITY_3_3/4_OUNCES', '3 3/4 ounces', 3.75, '3 3/4 oz', '11.25 cl'),
     ('QUANTITY_4_OUNCES', '4 ounces', 4.0, '4 oz', '12 cl'),
-    ('QUANTITY_WASH', 'Wash', 0.0, 'a rinse of', 'a rinse of');
+    ('QUANTITY_WASH', 'Wash', 0.0, 'with', 'with');
 
 -- ---------------------------------------------------------------- ingredients
 -- scores 0..10:  sweet bitter tart fruit citrus herbal savor smoke nut smooth complex cream heat cool
@@ -522,7 +523,7 @@ INSERT INTO recipe VALUES
     (24, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LEMON_WEDGE'),
 
     (25, 1, 'CHAMPAGNE_FLUTE', 'FILL', 'HALFWAY_FILL', 'CHAMPAGNE'),
-    (25, 2, 'CHAMPAGNE_FLUTE', 'SPOON_FLOAT_LIGHT', 'FILL', 'STOUT'),
+    (25, 2, 'CHAMPAGNE_FLUTE', 'FILL', 'FILL', 'STOUT'),
 
     (26, 1, 'PINT', 'FILL', 'HALFWAY_FILL', 'LAGER'),
     (26, 2, 'PINT', 'FILL', 'FILL', 'LEMONADE'),
