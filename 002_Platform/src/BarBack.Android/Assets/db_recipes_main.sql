@@ -281,7 +281,7 @@ INSERT INTO tbl_Ingredient (ing_id_pkey, ing_tag, ing_name, ing_alt_name, ing_br
     (59, 'INGREDIENT_PINEAPPLE_SLICE', 'Pineapple Slice', NULL, NULL, 5, 0,            2, 0, 1, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0),
     (60, 'INGREDIENT_MINT_LEAVES', 'Mint Leaves', 'Mint', NULL, 5, 0,                  0, 0, 0, 0, 0, 8, 0, 0, 0, 1, 1, 0, 0, 8, 1, 0),
     (61, 'INGREDIENT_STRAWBERRY', 'Strawberry', NULL, NULL, 5, 0,                      5, 0, 2, 8, 0, 0, 0, 0, 0, 2, 0, 0, 0, 0, 1, 0),
-    (62, 'INGREDIENT_FLAG', 'Flag', 'Orange Slice and Cherry', NULL, 5, 0,             3, 0, 1, 4, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0),
+    (62, 'INGREDIENT_FLAG', 'Orange and Cherry Flag', 'Flag', NULL, 5, 0,            3, 0, 1, 4, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0),
     (63, 'INGREDIENT_CINNAMON', 'Cinnamon Stick', 'Cinnamon', NULL, 5, 0,              1, 1, 0, 0, 0, 2, 1, 1, 1, 0, 3, 0, 3, 0, 1, 0);
 
 INSERT INTO tbl_IngredientAlternative (ial_ingredient_id_fkey, ial_ingredient_alt_id_fkey, ial_priority) VALUES
