@@ -57,15 +57,16 @@ namespace BarBack.Core.Score
             {
                 if (m_FlavorTags == null)
                 {
-                    m_FlavorTags = new List<string>();
+                    List<string> tags = new List<string>();
                     FieldInfo[] flavorTags = typeof(ScoreSet).GetFields(BindingFlags.Public | BindingFlags.Static);
                     foreach (FieldInfo fieldInfo in flavorTags)
                     {
                         if (fieldInfo.GetValue(null) is string tag && tag.StartsWith(TAG_PREFIX))
                         {
-                            m_FlavorTags.Add(tag);
+                            tags.Add(tag);
                         }
                     }
+                    m_FlavorTags = tags;
                 }
                 return m_FlavorTags;
             }
