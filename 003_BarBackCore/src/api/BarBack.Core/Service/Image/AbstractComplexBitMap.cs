@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SkiaSharp;
-using BarBack.Core.Image.DrinkBuilder;
+using BarBack.Laboratory.Image;
+using BarBack.Laboratory.Image.DrinkBuilder;
 
 namespace BarBack.Service.Image
 {

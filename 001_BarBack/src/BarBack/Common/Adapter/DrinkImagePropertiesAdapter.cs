@@ -1,14 +1,14 @@
-using BarBack.Core.Image.DrinkBuilder;
+using BarBack.Laboratory.Image.DrinkBuilder;
 using BarBack.Core.Model.BarBackModel;
-using BarBack.Domain.Context.BarBackContext;
-using BarBack.Domain.Drink;
-using BarBack.Domain.Drink.Interface;
-using BarBack.Domain.Flyweight;
+using BarBack.Core.Context.BarBackContext;
+using BarBack.Core.Drink;
+using BarBack.Core.Drink.Interface;
+using BarBack.Core.Flyweight;
 
 using System.Collections.Generic;
 using System.Linq;
 
-namespace BarBack.Domain.Adapter
+namespace BarBack.Common.Adapter
 {
     public static class DrinkImagePropertiesAdapter
     {
