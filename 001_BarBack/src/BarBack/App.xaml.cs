@@ -39,6 +39,7 @@ namespace BarBack
             PreferenceManager.CurrentVersion = (int)platFormData.AppVersion;
             GeographyLaboratory.CountryCode = platFormData.CountryCode;
             DisplayLaboratory.SetHelper(platFormData.DisplayHelper);
+            ImageLaboratory.SetHelper(platFormData.ImageHelper);
             
             InitializeComponent();
             Dimension.MergedDictionaries.Add(DisplayLaboratory.GetDimensionResource());

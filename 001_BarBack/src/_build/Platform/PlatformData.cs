@@ -1,3 +1,5 @@
+using BarBack.Laboratory.Image;
+
 namespace BarBack.Platform
 {
 	public class PlatformData
@@ -9,6 +11,8 @@ namespace BarBack.Platform
 		public IPlatformDatabaseHelper DatabaseHelper { get; set; }
 
 		public IPlatformDisplayHelper DisplayHelper { get; set; }
+
+		public IPlatformImageHelper ImageHelper { get; set; }
 
 		public string CountryCode { get; set; }
     }
