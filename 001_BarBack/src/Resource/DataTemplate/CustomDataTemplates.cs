@@ -7,6 +7,7 @@ namespace BarBack.Resource.DataTemplate {
 	public partial class CustomDataTemplates : ResourceDictionary {
 
 		private sealed partial class ad {
+			internal object[] parentValues;
 
 			internal object LoadDataTemplate () {
 				var column = new ColumnDefinition ();

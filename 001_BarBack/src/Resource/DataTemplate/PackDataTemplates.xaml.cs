@@ -9,6 +9,8 @@ namespace BarBack.Resource.DataTemplate
 	{
 		private sealed partial class al
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var packDataTemplate = new StackLayout

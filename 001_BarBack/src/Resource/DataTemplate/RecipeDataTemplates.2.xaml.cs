@@ -3,8 +3,6 @@ namespace BarBack.Resource.DataTemplate {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePathAttribute("Resource\\DataTemplate\\RecipeDataTemplates.xaml")]
-    [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class RecipeDataTemplates : ResourceDictionary {
         
         private sealed partial class RecipeListItemTemplate {

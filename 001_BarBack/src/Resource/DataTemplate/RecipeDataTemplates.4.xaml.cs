@@ -73,11 +73,11 @@ namespace BarBack.Resource.DataTemplate {
             }
         }
 
-        private sealed partial class RecipeItemTemplate {
+        private sealed partial class RecipeListItemTemplate {
             internal object[] parentValues;
             internal RecipeDataTemplates root;
 
-            public RecipeItemTemplate() {
+            public RecipeListItemTemplate() {
             }
         }
     }

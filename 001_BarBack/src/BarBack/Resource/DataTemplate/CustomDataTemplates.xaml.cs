@@ -100,37 +100,6 @@ namespace BarBack.Resource.DataTemplate
             });
         }
 
-        private View CreateActionButton (string commandPath, string colorKey, string iconFile)
-        {
-            var button = new StackLayout {
-                HorizontalOptions = LayoutOptions.End,
-                VerticalOptions = LayoutOptions.FillAndExpand,
-            };
-
-            var tap = new TapGestureRecognizer ();
-            tap.SetBinding (TapGestureRecognizer.CommandProperty, commandPath);
-            button.GestureRecognizers.Add (tap);
-
-            var background = new PancakeView {
-                Padding = new Thickness (0d),
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                CornerRadius = GetStaticResource<CornerRadius> ("CORNERRADIUS_LIST"),
-                BackgroundColor = GetStaticResource<Color> (colorKey),
-            };
-
-            var icon = new Image {
-                Margin = GetStaticResource<Thickness> ("THICKNESS_MARGIN_LARGE_HORIZONTAL"),
-                WidthRequest = GetStaticResource<double> ("DOUBLE_SIZE_ICON_XSMALL"),
-                HeightRequest = GetStaticResource<double> ("DOUBLE_SIZE_ICON_XSMALL"),
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                Source = iconFile,
-            };
-
-            background.Content = icon;
-            button.Children.Add (background);
-            return button;
-        }
-
         private View CreateSeparator ()
         {
             return new BoxView {

@@ -2,14 +2,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BarBack.Resource.DataTemplate {
-	[XamlFilePath("Resource\\DataTemplate\\PackDataTemplates.xaml")]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PackDataTemplates : ResourceDictionary {
-		public PackDataTemplates() {
-			LoadFromXaml(typeof(PackDataTemplates));
-		}
-
 		private sealed partial class PackTemplate {
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate() {
 				var rootLayout = new StackLayout();
 				var tapGesture = new TapGestureRecognizer();

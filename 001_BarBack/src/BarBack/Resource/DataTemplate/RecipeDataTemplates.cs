@@ -4,8 +4,6 @@ using BarBack.Page.Recipe;
 using Xamarin.Forms;
 
 namespace BarBack.Resource.DataTemplate {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute ("Resource\\DataTemplate\\RecipeDataTemplates.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilation (global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class RecipeDataTemplates : global::Xamarin.Forms.ResourceDictionary {
 
         private sealed partial class ap {

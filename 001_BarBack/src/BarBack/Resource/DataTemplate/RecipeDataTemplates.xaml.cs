@@ -4,14 +4,8 @@ using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 namespace BarBack.Resource.DataTemplate
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RecipeDataTemplates : ResourceDictionary
     {
-        public RecipeDataTemplates()
-        {
-            InitializeComponent();
-        }
-
         private object FindResource(string key)
         {
             if (TryGetValue(key, out var value))

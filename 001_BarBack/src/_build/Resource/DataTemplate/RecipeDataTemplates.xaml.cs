@@ -4,6 +4,7 @@ namespace BarBack.Resource.DataTemplate {
 	public partial class RecipeDataTemplates : ResourceDictionary {
 		
 		private sealed partial class au {
+			internal object[] parentValues;
 			
 			internal object LoadDataTemplate() {
 				StackLayout stackLayout = new StackLayout {
