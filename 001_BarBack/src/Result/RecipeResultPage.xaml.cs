@@ -4,14 +4,8 @@ using Xamarin.Forms;
 
 namespace BarBack.Page.Recipe.Result
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class RecipeResultPage : ContentPage
     {
-        public RecipeResultPage()
-        {
-            InitializeComponent();
-        }
-
         private T FindResource<T>(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

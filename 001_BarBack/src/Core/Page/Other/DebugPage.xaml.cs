@@ -209,12 +209,12 @@ namespace BarBack.Page.Other
 
             await Task.Run(() =>
             {
-                BarBackIngredientContext[] ingredients = FlyweightManager.GetContextFlyweight<BarBackIngredientContext, BarBackIngredient>().GetAll();
+                BarBackIngredientContext[] ingredients = FlyweightManager.GetContextFlyweight<BarBackIngredientContext, BarBackIngredient>().GetAll().ToArray();
 
                 foreach (BarBackIngredientContext ingredient in ingredients)
                     ingredient.IsOwnedByUser = MathUtility.Probability( percent );
 
-                BarBackGlassContext[] glasses = FlyweightManager.GetContextFlyweight<BarBackGlassContext,BarBackGlass>().GetAll();
+                BarBackGlassContext[] glasses = FlyweightManager.GetContextFlyweight<BarBackGlassContext,BarBackGlass>().GetAll().ToArray();
 
                 foreach (BarBackGlassContext glass in glasses)
                     glass.IsOwnedByUser = MathUtility.Probability( percent );
@@ -232,7 +232,7 @@ namespace BarBack.Page.Other
 
             await Task.Run(() =>
             {
-                BarBackDrinkPackContext[] drinkPacks = FlyweightManager.GetContextFlyweight<BarBackDrinkPackContext, BarBackDrinkPack>().GetAll();
+                BarBackDrinkPackContext[] drinkPacks = FlyweightManager.GetContextFlyweight<BarBackDrinkPackContext, BarBackDrinkPack>().GetAll().ToArray();
 
                 foreach (BarBackDrinkPackContext drinkPack in drinkPacks)
                 {

@@ -33,6 +33,7 @@ namespace BarBack.Page.Control.Selector
             Result = new TaskCompletionSource<SelectorResult>();
             SearchToken = new CancellationTokenSource();
             InitializeComponent();
+            SelectorItems.ItemTemplate = new DataTemplate(LoadDataTemplate);
             items.ForEach(x => {
                 x.Popup = this;
                 x.IsVisible = true;

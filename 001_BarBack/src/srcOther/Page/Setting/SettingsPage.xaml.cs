@@ -1,5 +1,4 @@
 #nullable enable
-using BarBack.Common.Base;
 using BarBack.Common.Enum;
 using BarBack.Common.ViewModel;
 using BarBack.Page.Load;
@@ -14,11 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BarBack.Page.Setting
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class SettingsPage : ContentPage
-	{
-	}
-
 	public class SettingsPageViewModel : BaseViewModel
 	{
 		private bool m_ThemeReopenRequired;

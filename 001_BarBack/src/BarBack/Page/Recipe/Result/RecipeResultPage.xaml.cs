@@ -11,8 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BarBack.Page.Recipe.Result
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Page\\Recipe\\Result\\RecipeResultPage.xaml")]
     public partial class RecipeResultPage : ContentPage
     {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
@@ -20,19 +18,6 @@ namespace BarBack.Page.Recipe.Result
 
         private static int RESULT_MIN_SIZE=5;
         private static int RESULT_MAX_SIZE=10;
-
-        public RecipeResultPage() : base()
-        {
-            InitializeComponent();
-
-            RecipeCollectionView.HeightRequest = (Math.Max(RESULT_MIN_SIZE, Math.Min(RESULT_MAX_SIZE, Main.Instance.NormalListMaxSize))) * 125;
-        }
-
-        private void __InitComponentRuntime()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(RecipeResultPage));
-            RecipeCollectionView = this.FindByName<global::Xamarin.Forms.CollectionView>("RecipeCollectionView");
-        }
     }
 
     public class RecipeResultPageViewModel : BaseViewModel 

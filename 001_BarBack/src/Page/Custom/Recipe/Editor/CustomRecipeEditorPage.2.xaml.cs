@@ -1,34 +1,20 @@
 using BarBack.Common.Enum;
-using BarBack.Common.Form;
 using BarBack.Common.ViewModel;
 using BarBack.Core.Context;
 using BarBack.Core.Context.BarBackContext;
 using BarBack.Core.Context.UserDefContext;
 using BarBack.Core.Drink;
 using BarBack.Core.Drink.Interface;
-using BarBack.Core.Drink.Validator;
-using BarBack.Core.Drink.Validator.Automator;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Definition;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.UserDefModel;
-using BarBack.Core.Model.Utility;
-using BarBack.Page.Class;
 using BarBack.Page.Control;
-using BarBack.Page.Control.Entry;
 using BarBack.Page.Control.Selector;
 using BarBack.Page.Load;
 using BarBack.Page.Recipe;
 using BarBack.Page.Recipe.Info;
 using BarBack.Page.Root;
-using BarBack.Rule;
-using BarBack.Rule.Drink;
-using BarBack.Rule.Drink.Distiller;
-using BarBack.Rule.Drink.Ingredient;
-using BarBack.Rule.Drink.Style;
-using BarBack.Rule.Drink.Validator;
-using BarBack.Rule.Drink.Validator.Exceptions;
-using BarBack.Rule.Dynamic;
 using BarBack.Storage;
 using BarBack.Utility;
 using Rg.Plugins.Popup.Services;
@@ -59,7 +45,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
                         BarBackIngredientType.TAG_WINE,
                         BarBackIngredientType.TAG_BEER
                     }).Select(x => x.ID).ToList();
-                    var items = FlyweightManager.GetBarBackFlyweight<BarBackIngredient>().GetAll().Where(x => types.Contains(x.TypeID)).ToList().OrderBy(x => x.AltName).ToList();
+                    var items = FlyweightManager.GetBarBackFlyweight<BarBackIngredient>().GetAll().Where(x => types.Contains(x.IngredientTypeID)).ToList().OrderBy(x => x.AltName).ToList();
 
                     foreach (var item in items)
                     {

@@ -1,11 +1,9 @@
-using BarBack.Common.View;
 using BarBack.Common.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BarBack.Page.Custom.Recipe.Editor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomRecipeEditorPage : ContentPage
     {
         private static int MAX_INGREDIENTS = 12;

@@ -99,7 +99,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
                         BarBackIngredientType.TAG_SPIRIT, BarBackIngredientType.TAG_LIQUEUR, BarBackIngredientType.TAG_MIXER,
                         BarBackIngredientType.TAG_WINE, BarBackIngredientType.TAG_BEER }).Select(x => x.ID).ToList();
                     foreach (BarBackIngredient barBackIngredient in FlyweightManager.GetBarBackFlyweight<BarBackIngredient>().GetAll()
-                        .Where(x => ingredientTypes.Contains(x.TypeFK)).OrderBy(x => x.AltName).ToList())
+                        .Where(x => ingredientTypes.Contains(x.IngredientTypeID)).OrderBy(x => x.AltName).ToList())
                     {
                         m_WashSelectorItems.Add(new SelectorItemViewModel(barBackIngredient.ID, barBackIngredient.AltName));
                     }
@@ -135,7 +135,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
                     List<int> ingredientTypes = FlyweightManager.GetBarBackFlyweight<BarBackIngredientType>().GetByTag(new List<string>() {
                         BarBackIngredientType.TAG_GARNISH }).Select(x => x.ID).ToList();
                     foreach (BarBackIngredient barBackIngredient in FlyweightManager.GetBarBackFlyweight<BarBackIngredient>().GetAll().ToList()
-                        .Where(x => ingredientTypes.Contains(x.TypeFK)).OrderBy(x => x.AltName).OrderBy(x => x.AltName))
+                        .Where(x => ingredientTypes.Contains(x.IngredientTypeID)).OrderBy(x => x.AltName).OrderBy(x => x.AltName))
                     {
                         m_GarnishSelectorItems.Add(new SelectorItemViewModel(barBackIngredient.ID, barBackIngredient.AltName));
                     }

@@ -18,15 +18,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BarBack.Page.Recipe
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RecipeTableOfContentsPage : ContentPage
-    {
-      private void __InitComponentRuntime ()
-      {
-        global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof (global::BarBack.Page.Recipe.RecipeTableOfContentsPage));
-      }
-    }
-
     public class RecipeTableOfContentsPageViewModel : BaseViewModel
     {
       public static int COLLECTION_SIZE_MAX = 10;

@@ -2,18 +2,15 @@ using BarBack.Common.Enum;
 using BarBack.Common.ViewModel;
 using BarBack.Core.Model;
 using BarBack.Page.Control.Selector;
-using BarBack.Page.Modal.Custom.Ingredients;
 using BarBack.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.ObjectModel;
 using System;
-using BarBack.Utility.Extension;
 using Rg.Plugins.Popup.Services;
 
 namespace BarBack.Page.Custom.Recipe.Editor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomRecipeEditorPage : ContentPage
     {
     }
@@ -207,7 +204,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
         {
             get
             {
-                if (Type == EditorMessageType.Success)
+                if (Type == EditorMessageType.Acknowledgement)
                 {
                     return ImageSource.FromFile("ic_checkmark_checked.png");
                 }

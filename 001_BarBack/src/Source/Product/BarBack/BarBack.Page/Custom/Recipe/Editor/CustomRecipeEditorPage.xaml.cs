@@ -7,23 +7,13 @@ using Xamarin.Forms.Xaml;
 
 using BarBack.Core.Context.BarBackContext;
 using BarBack.Core.Context.UserDefContext;
-using BarBack.Core.DebugLog;
 using BarBack.Core.Drink;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Definition;
-using BarBack.Core.IO;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Core.Model.UserDefModel;
 using BarBack.Laboratory.Description;
-using BarBack.Page.Cleanup.ViewModel;
 using BarBack.Page.Control.Selector;
-using BarBack.Page.Control.Popup.Confirmation.ViewModel;
-using BarBack.Page.Custom.Recipe.Metadata;
-using BarBack.Page.Message;
-using BarBack.Page.Module.Toast;
-using BarBack.Page.Page.Organize;
-using BarBack.Page.Shopping.Cart;
-using BarBack.Page.Shopping.Store;
 
 
 namespace BarBack.Page.Custom.Recipe.Editor
