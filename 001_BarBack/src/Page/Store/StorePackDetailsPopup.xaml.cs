@@ -21,9 +21,9 @@ namespace BarBack.Page.Store
             BindingContext = packViewModel;
             InitializeComponent();
 
-            bool isOwnedByUser = packViewModel.DrinkPack.IsOwnedByUser;
-            GetPackButton.IsVisible = !isOwnedByUser;
-            GoToRecipesButton.IsVisible = isOwnedByUser;
+            // "Get pack" stays for an owned pack too: it closes the popup, and the
+            // icon-tap sequence of PackViewModel goes through it.
+            GoToRecipesButton.IsVisible = packViewModel.DrinkPack.IsOwnedByUser;
         }
 
         private async void OnGoToRecipes(object sender, EventArgs e)
