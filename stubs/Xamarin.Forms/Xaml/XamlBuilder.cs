@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
+using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.Xaml
 {
@@ -29,6 +30,9 @@ namespace Xamarin.Forms.Xaml
         readonly Dictionary<string, object> m_Names;
         readonly List<object> m_Ancestors;
 
+        /// <summary>The Forms name scope of the root (Element.FindByName), when the root is a BindableObject.</summary>
+        INameScope m_Scope;
+
         #endregion
 
         public XamlBuilder(Assembly assembly, string resourcePath, object root, Dictionary<string, object> names,
@@ -45,11 +49,39 @@ namespace Xamarin.Forms.Xaml
 
         public void BuildRoot(XElement element)
         {
+            m_Scope = StartScope(m_Root);
             Populate(m_Root, element);
+        }
+
+        static INameScope StartScope(object root)
+        {
+            if (!(root is BindableObject bindable))
+            {
+                return null;
+            }
+            INameScope scope = NameScope.GetNameScope(bindable);
+            if (scope == null)
+            {
+                scope = new NameScope();
+                NameScope.SetNameScope(bindable, scope);
+            }
+            return scope;
         }
 
         /// <summary>The value of a child element: a new object, a value element, a resource or a template.</summary>
         object CreateValue(XElement element)
+        {
+            try
+            {
+                return CreateValueCore(element);
+            }
+            catch (PlatformSpecificException)
+            {
+                return s_Skip;
+            }
+        }
+
+        object CreateValueCore(XElement element)
         {
             string ns = element.Name.NamespaceName;
             string local = element.Name.LocalName;
@@ -78,14 +110,7 @@ namespace Xamarin.Forms.Xaml
             }
 
             object instance = Instantiate(type, element);
-            try
-            {
-                Populate(instance, element);
-            }
-            catch (PlatformSpecificException)
-            {
-                return s_Skip;
-            }
+            Populate(instance, element);
             if (instance is IMarkupExtension extension)
             {
                 return extension.ProvideValue(new ServiceProvider(instance, null, m_Root));
@@ -544,7 +569,7 @@ namespace Xamarin.Forms.Xaml
                 bindable.SetBinding(member.Bindable, binding);
                 return;
             }
-            if (!(value is BindingBase) || !type.IsInstanceOfType(value))
+            if (!(value is BindingBase))
             {
                 value = XamlValues.Convert(value, type, name);
             }
@@ -620,10 +645,20 @@ namespace Xamarin.Forms.Xaml
                 where as IXmlLineInfo);
         }
 
+        /// <summary>ResourceDictionary Source="path[;assembly=Name]", relative to this XAML's path in the project.</summary>
         void AttachSource(ResourceDictionary dictionary, string source, XObject where)
         {
-            ResourceDictionary loaded = XamlLoader.LoadResourceDictionary(source, m_ResourcePath, m_Assembly);
-            dictionary.MergedDictionaries.Add(loaded);
+            int suffix = source.IndexOf(";assembly=", StringComparison.Ordinal);
+            string path = suffix >= 0 ? source.Substring(0, suffix) : source;
+            try
+            {
+                dictionary.SetAndLoadSource(new Uri(source, UriKind.RelativeOrAbsolute), XamlResources.Combine(m_ResourcePath, path),
+                    m_Assembly, where as IXmlLineInfo);
+            }
+            catch (XamlParseException e) when (e.XmlInfo == null)
+            {
+                throw new XamlParseException(e.Message, where as IXmlLineInfo, e);
+            }
         }
 
         #endregion
@@ -848,7 +883,9 @@ namespace Xamarin.Forms.Xaml
                 ResourceDictionary resources = ancestor as ResourceDictionary;
                 if (resources == null)
                 {
-                    PropertyInfo property = ancestor.GetType().GetProperty("Resources", BindingFlags.Public | BindingFlags.Instance);
+                    // The dictionary an element already has (OwnResources), without making an empty one.
+                    PropertyInfo property = ancestor.GetType().GetProperty("OwnResources", BindingFlags.NonPublic | BindingFlags.Instance)
+                        ?? ancestor.GetType().GetProperty("Resources", BindingFlags.Public | BindingFlags.Instance);
                     if (property != null && typeof(ResourceDictionary).IsAssignableFrom(property.PropertyType))
                     {
                         resources = property.GetValue(ancestor) as ResourceDictionary;
@@ -874,6 +911,7 @@ namespace Xamarin.Forms.Xaml
                 throw new XamlParseException("An element with the name \"" + name + "\" already exists in this name scope");
             }
             m_Names.Add(name, value);
+            m_Scope?.RegisterName(name, value);
             if (value is Element element && string.IsNullOrEmpty(element.StyleId))
             {
                 element.StyleId = name;
@@ -898,7 +936,13 @@ namespace Xamarin.Forms.Xaml
                 }
                 var names = new Dictionary<string, object>(StringComparer.Ordinal);
                 var builder = new XamlBuilder(m_Assembly, m_ResourcePath, m_Root, names, ancestors);
-                return builder.CreateValue(content);
+                builder.m_Scope = new NameScope();
+                object made = builder.CreateValue(content);
+                if (made is BindableObject bindable && names.Count > 0)
+                {
+                    NameScope.SetNameScope(bindable, builder.m_Scope);
+                }
+                return made;
             };
             ConstructorInfo ctor = type.GetConstructor(new[] { typeof(Func<object>) });
             object template = ctor != null ? ctor.Invoke(new object[] { load }) : Activator.CreateInstance(type, true);

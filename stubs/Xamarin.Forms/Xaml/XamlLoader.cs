@@ -116,8 +116,19 @@ namespace Xamarin.Forms.Xaml
                 source = source.Substring(0, semicolon);
                 assembly = XamlTypes.LoadAssembly(assemblyName) ?? assembly;
             }
-            XamlResources resources = XamlResources.Of(assembly);
-            string name = resources.Find(source, basePath);
+            XamlResources resources = null;
+            string name = null;
+            foreach (Assembly candidate in assembly != null ? new[] { assembly }
+                : AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToArray())
+            {
+                resources = XamlResources.Of(candidate);
+                name = resources.Find(source, basePath);
+                if (name != null)
+                {
+                    assembly = candidate;
+                    break;
+                }
+            }
             if (name == null)
             {
                 throw new XamlParseException("ResourceDictionary Source not found: " + source
