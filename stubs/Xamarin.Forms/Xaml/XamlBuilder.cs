@@ -137,11 +137,11 @@ namespace Xamarin.Forms.Xaml
             }
             catch (TargetInvocationException e)
             {
-                throw new XamlParseException("Cannot create " + type.FullName + ": " + e.InnerException?.Message, element, e.InnerException);
+                throw Error("Cannot create " + type.FullName + ": " + e.InnerException?.Message, element, e.InnerException);
             }
             catch (MissingMethodException e)
             {
-                throw new XamlParseException("Cannot create " + type.FullName + ": " + e.Message, element, e);
+                throw Error("Cannot create " + type.FullName + ": " + e.Message, element, e);
             }
         }
 
@@ -238,7 +238,7 @@ namespace Xamarin.Forms.Xaml
             }
             if (property == null)
             {
-                throw new XamlParseException("No content property on " + target.GetType().FullName, content[0]);
+                throw Error("No content property on " + target.GetType().FullName, content[0]);
             }
             SetCollectionOrValue(target, null, property, content);
         }
@@ -257,7 +257,7 @@ namespace Xamarin.Forms.Xaml
                 {
                     return;
                 }
-                throw new XamlParseException("Type " + ownerName + " not found", propertyElement);
+                throw Error("Type " + ownerName + " not found", propertyElement);
             }
             List<XElement> children = propertyElement.Elements().ToList();
             if (children.Count == 0)
@@ -320,7 +320,7 @@ namespace Xamarin.Forms.Xaml
             MethodInfo addMethod = XamlValues.AddMethod(current);
             if (addMethod == null)
             {
-                throw new XamlParseException("Property " + property + " of " + target.GetType().Name + " takes one value", children[1]);
+                throw Error("Property " + property + " of " + target.GetType().Name + " takes one value", children[1]);
             }
             foreach (XElement child in children)
             {
@@ -341,7 +341,7 @@ namespace Xamarin.Forms.Xaml
             }
             if (collection == null || add == null)
             {
-                throw new XamlParseException("Cannot add to a property that holds no collection", element);
+                throw Error("Cannot add to a property that holds no collection", element);
             }
             Type itemType = add.GetParameters()[0].ParameterType;
             add.Invoke(collection, new[] { XamlValues.Convert(value, itemType) });
@@ -368,7 +368,7 @@ namespace Xamarin.Forms.Xaml
             }
             else
             {
-                throw new XamlParseException("Resources in a ResourceDictionary need an x:Key", element);
+                throw Error("Resources in a ResourceDictionary need an x:Key", element);
             }
         }
 
@@ -421,7 +421,7 @@ namespace Xamarin.Forms.Xaml
                 }
                 else
                 {
-                    throw new XamlParseException("Property " + Name + " cannot be set");
+                    throw Error("Property " + Name + " cannot be set");
                 }
             }
         }
@@ -445,7 +445,7 @@ namespace Xamarin.Forms.Xaml
                 ?? member.StaticSet?.GetParameters().ElementAtOrDefault(1)?.ParameterType ?? typeof(object);
             if (member.Bindable == null && member.Property == null && member.StaticSet == null)
             {
-                throw new XamlParseException("No property " + name + " on " + (attached ? owner : targetType).FullName);
+                throw Error("No property " + name + " on " + (attached ? owner : targetType).FullName);
             }
             return member;
         }
@@ -493,7 +493,7 @@ namespace Xamarin.Forms.Xaml
                     {
                         return;
                     }
-                    throw new XamlParseException("Type " + ownerName + " not found", attribute);
+                    throw Error("Type " + ownerName + " not found", attribute);
                 }
                 local = local.Substring(dot + 1);
             }
@@ -528,7 +528,7 @@ namespace Xamarin.Forms.Xaml
             }
             catch (XamlParseException e)
             {
-                throw new XamlParseException(e.Message, where as IXmlLineInfo);
+                throw Error(e.Message, where as IXmlLineInfo);
             }
             Type type = ValueType(target, member);
 
@@ -547,7 +547,7 @@ namespace Xamarin.Forms.Xaml
             }
             catch (Exception e)
             {
-                throw new XamlParseException("Cannot set " + name + ": " + e.Message, where as IXmlLineInfo, e);
+                throw Error("Cannot set " + name + ": " + e.Message, where as IXmlLineInfo, e);
             }
 
             if (value is DynamicResourceReference dynamic)
@@ -579,7 +579,7 @@ namespace Xamarin.Forms.Xaml
             }
             catch (TargetInvocationException e)
             {
-                throw new XamlParseException("Cannot set " + name + ": " + e.InnerException?.Message, where as IXmlLineInfo, e.InnerException);
+                throw Error("Cannot set " + name + ": " + e.InnerException?.Message, where as IXmlLineInfo, e.InnerException);
             }
         }
 
@@ -641,7 +641,7 @@ namespace Xamarin.Forms.Xaml
                 info.GetAddMethod(true).Invoke(target, new object[] { handler });
                 return;
             }
-            throw new XamlParseException("No method " + handlerName + " on " + m_Root.GetType().FullName + " for event " + info.Name,
+            throw Error("No method " + handlerName + " on " + m_Root.GetType().FullName + " for event " + info.Name,
                 where as IXmlLineInfo);
         }
 
@@ -650,15 +650,8 @@ namespace Xamarin.Forms.Xaml
         {
             int suffix = source.IndexOf(";assembly=", StringComparison.Ordinal);
             string path = suffix >= 0 ? source.Substring(0, suffix) : source;
-            try
-            {
-                dictionary.SetAndLoadSource(new Uri(source, UriKind.RelativeOrAbsolute), XamlResources.Combine(m_ResourcePath, path),
-                    m_Assembly, where as IXmlLineInfo);
-            }
-            catch (XamlParseException e) when (e.XmlInfo == null)
-            {
-                throw new XamlParseException(e.Message, where as IXmlLineInfo, e);
-            }
+            dictionary.SetAndLoadSource(new Uri(source, UriKind.RelativeOrAbsolute), XamlResources.Combine(m_ResourcePath, path),
+                m_Assembly, where as IXmlLineInfo);
         }
 
         #endregion
@@ -679,7 +672,7 @@ namespace Xamarin.Forms.Xaml
             }
             if (xmlns == null)
             {
-                throw new XamlParseException("Undeclared prefix " + markup.Prefix, scope);
+                throw Error("Undeclared prefix " + markup.Prefix, scope);
             }
             if (XamlNames.IsX(xmlns))
             {
@@ -698,7 +691,7 @@ namespace Xamarin.Forms.Xaml
                     case "ReferenceExtension":
                         return m_Names.TryGetValue(Text(markup.Get("Name", 0), scope), out object named) ? named : null;
                 }
-                throw new XamlParseException("Unknown markup extension x:" + markup.Name, scope);
+                throw Error("Unknown markup extension x:" + markup.Name, scope);
             }
             if (xmlns == XamlNames.Forms)
             {
@@ -731,13 +724,13 @@ namespace Xamarin.Forms.Xaml
             Type extensionType = XamlTypes.Resolve(xmlns, markup.Name, m_Assembly, true);
             if (extensionType == null)
             {
-                throw new XamlParseException("Markup extension " + markup.Name + " not found", scope);
+                throw Error("Markup extension " + markup.Name + " not found", scope);
             }
             object extension = Activator.CreateInstance(extensionType, true);
             if (markup.Positional.Count > 0)
             {
                 string contentProperty = ContentPropertyName(extensionType)
-                    ?? throw new XamlParseException(extensionType.Name + " takes no positional argument", scope);
+                    ?? throw Error(extensionType.Name + " takes no positional argument", scope);
                 SetMember(extension, null, contentProperty, Evaluate(markup.Positional[0], scope), scope);
             }
             foreach (KeyValuePair<string, object> pair in markup.Named)
@@ -783,7 +776,7 @@ namespace Xamarin.Forms.Xaml
                         binding.TargetNullValue = value;
                         break;
                     default:
-                        throw new XamlParseException("Binding has no " + pair.Key, scope);
+                        throw Error("Binding has no " + pair.Key, scope);
                 }
             }
             return binding;
@@ -875,7 +868,7 @@ namespace Xamarin.Forms.Xaml
         {
             if (key == null)
             {
-                throw new XamlParseException("StaticResource without a key", where as IXmlLineInfo);
+                throw Error("StaticResource without a key", where as IXmlLineInfo);
             }
             for (int i = m_Ancestors.Count - 1; i >= 0; i--)
             {
@@ -900,7 +893,7 @@ namespace Xamarin.Forms.Xaml
             {
                 return appValue;
             }
-            throw new XamlParseException("StaticResource not found for key " + key
+            throw Error("StaticResource not found for key " + key
                 + (m_ResourcePath != null ? " (in " + m_ResourcePath + ")" : string.Empty), where as IXmlLineInfo);
         }
 
@@ -908,7 +901,7 @@ namespace Xamarin.Forms.Xaml
         {
             if (m_Names.ContainsKey(name))
             {
-                throw new XamlParseException("An element with the name \"" + name + "\" already exists in this name scope");
+                throw Error("An element with the name \"" + name + "\" already exists in this name scope");
             }
             m_Names.Add(name, value);
             m_Scope?.RegisterName(name, value);
@@ -951,7 +944,7 @@ namespace Xamarin.Forms.Xaml
                 PropertyInfo loadTemplate = type.GetProperty("LoadTemplate", c_Instance);
                 if (loadTemplate == null || loadTemplate.SetMethod == null)
                 {
-                    throw new XamlParseException("Cannot make template " + type.FullName, element);
+                    throw Error("Cannot make template " + type.FullName, element);
                 }
                 loadTemplate.SetValue(template, load);
             }
@@ -984,7 +977,7 @@ namespace Xamarin.Forms.Xaml
                 {
                     throw new PlatformSpecificException();
                 }
-                throw new XamlParseException("Type " + element.Name.LocalName + " not found in xmlns " + element.Name.NamespaceName, element);
+                throw Error("Type " + element.Name.LocalName + " not found in xmlns " + element.Name.NamespaceName, element);
             }
             return arguments != null ? type.MakeGenericType(arguments) : type;
         }
@@ -999,7 +992,7 @@ namespace Xamarin.Forms.Xaml
             Type type = xmlns == null ? null : XamlTypes.Resolve(xmlns, name, m_Assembly, false);
             if (type == null)
             {
-                throw new XamlParseException("Type " + qualified + " not found", scope);
+                throw Error("Type " + qualified + " not found", scope);
             }
             return type;
         }
@@ -1010,7 +1003,7 @@ namespace Xamarin.Forms.Xaml
             int dot = member.LastIndexOf('.');
             if (dot < 0)
             {
-                throw new XamlParseException("x:Static needs Type.Member: " + member, scope);
+                throw Error("x:Static needs Type.Member: " + member, scope);
             }
             Type type = ResolveTypeName(member.Substring(0, dot), scope);
             string name = member.Substring(dot + 1);
@@ -1025,7 +1018,7 @@ namespace Xamarin.Forms.Xaml
             {
                 return property.GetValue(null);
             }
-            throw new XamlParseException("No static member " + member, scope);
+            throw Error("No static member " + member, scope);
         }
 
         /// <summary>Setter Property: "Name" on the Style's TargetType, or "prefix:Type.Name".</summary>
@@ -1055,7 +1048,7 @@ namespace Xamarin.Forms.Xaml
             BindableProperty property = owner == null ? null : FindBindable(owner, name);
             if (property == null)
             {
-                throw new XamlParseException("No BindableProperty " + text + (owner != null ? " on " + owner.FullName : string.Empty), scope);
+                throw Error("No BindableProperty " + text + (owner != null ? " on " + owner.FullName : string.Empty), scope);
             }
             return property;
         }
@@ -1108,6 +1101,16 @@ namespace Xamarin.Forms.Xaml
         static string Attr(XElement element, string name, string fallback = null)
         {
             return element.Attribute(name)?.Value ?? fallback;
+        }
+
+        /// <summary>A XamlParseException whose message tells the position in the XAML.</summary>
+        static XamlParseException Error(string message, IXmlLineInfo where = null, Exception inner = null)
+        {
+            if (where != null && where.HasLineInfo())
+            {
+                message = "Position " + where.LineNumber + ":" + where.LinePosition + ". " + message;
+            }
+            return inner == null ? new XamlParseException(message) : new XamlParseException(message, inner);
         }
 
         sealed class PlatformSpecificException : Exception
