@@ -33,6 +33,9 @@ namespace Xamarin.Forms.Xaml
         /// <summary>The Forms name scope of the root (Element.FindByName), when the root is a BindableObject.</summary>
         INameScope m_Scope;
 
+        /// <summary>For a template's content: the builder of the XAML around the template (x:Reference reaches its names).</summary>
+        XamlBuilder m_Outer;
+
         #endregion
 
         public XamlBuilder(Assembly assembly, string resourcePath, object root, Dictionary<string, object> names,
@@ -96,6 +99,10 @@ namespace Xamarin.Forms.Xaml
             if (XamlNames.IsX(ns) && local == "Null")
             {
                 return null;
+            }
+            if (XamlNames.IsX(ns) && local == "Array")
+            {
+                return ArrayElement(element);
             }
 
             Type type = ResolveElementType(element);
@@ -689,7 +696,7 @@ namespace Xamarin.Forms.Xaml
                         return ResolveTypeName(Text(markup.Get("TypeName", 0), scope), scope);
                     case "Reference":
                     case "ReferenceExtension":
-                        return m_Names.TryGetValue(Text(markup.Get("Name", 0), scope), out object named) ? named : null;
+                        return FindReference(Text(markup.Get("Name", 0), scope), scope);
                 }
                 throw Error("Unknown markup extension x:" + markup.Name, scope);
             }
@@ -839,6 +846,22 @@ namespace Xamarin.Forms.Xaml
             return XamlValues.Convert(picked, type);
         }
 
+        /// <summary>&lt;x:Array Type="{x:Type T}"&gt; with its items as children.</summary>
+        object ArrayElement(XElement element)
+        {
+            string typeText = Attr(element, "Type") ?? throw Error("x:Array needs a Type", element);
+            Type type = MarkupExpression.IsMarkup(typeText)
+                ? Evaluate(MarkupExpression.Parse(typeText), element) as Type
+                : ResolveTypeName(typeText.Trim(), element);
+            List<object> items = element.Elements().Select(CreateValue).Where(v => v != s_Skip).ToList();
+            Array array = Array.CreateInstance(type, items.Count);
+            for (int i = 0; i < items.Count; i++)
+            {
+                array.SetValue(XamlValues.Convert(items[i], type), i);
+            }
+            return array;
+        }
+
         /// <summary>IServiceProvider handed to IMarkupExtension.ProvideValue.</summary>
         sealed class ServiceProvider : IServiceProvider, IProvideValueTarget, IRootObjectProvider
         {
@@ -897,6 +920,19 @@ namespace Xamarin.Forms.Xaml
                 + (m_ResourcePath != null ? " (in " + m_ResourcePath + ")" : string.Empty), where as IXmlLineInfo);
         }
 
+        /// <summary>x:Reference: a name of this XAML, or of the XAML around the template being built.</summary>
+        object FindReference(string name, XElement scope)
+        {
+            for (XamlBuilder builder = this; builder != null; builder = builder.m_Outer)
+            {
+                if (builder.m_Names.TryGetValue(name, out object value))
+                {
+                    return value;
+                }
+            }
+            throw Error("x:Reference: no element named " + name, scope);
+        }
+
         void RegisterName(string name, object value)
         {
             if (m_Names.ContainsKey(name))
@@ -930,6 +966,7 @@ namespace Xamarin.Forms.Xaml
                 var names = new Dictionary<string, object>(StringComparer.Ordinal);
                 var builder = new XamlBuilder(m_Assembly, m_ResourcePath, m_Root, names, ancestors);
                 builder.m_Scope = new NameScope();
+                builder.m_Outer = this;
                 object made = builder.CreateValue(content);
                 if (made is BindableObject bindable && names.Count > 0)
                 {
