@@ -8,12 +8,14 @@ namespace Xamarin.Forms.Xaml
     internal static class XamlHooks
     {
         /// <summary>ResourceDictionary.Source and the bare LoadFromXaml of a dictionary's code-behind go to the XAML loader.</summary>
+#pragma warning disable CA2255 // the loader has to be in place before any XAML or ResourceDictionary.Source is used
         [ModuleInitializer]
         internal static void Register()
         {
             ResourceDictionary.SourceLoader = LoadSource;
             ResourceDictionary.XamlLoader = (dictionary, type) => XamlLoader.Load(dictionary, type);
         }
+#pragma warning restore CA2255
 
         /// <summary>
         /// The dictionary a Source names. <paramref name="resourcePath"/> is the path resolved against the XAML
