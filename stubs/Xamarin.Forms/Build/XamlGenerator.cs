@@ -32,6 +32,10 @@ namespace Xamarin.Forms.Build
             "XFB002", "Duplicate x:Class", "{0}: x:Class '{1}' is already generated from {2}", "Xamarin.Forms.Build",
             DiagnosticSeverity.Warning, true);
 
+        private static readonly DiagnosticDescriptor s_BaseMismatch = new DiagnosticDescriptor(
+            "XFB003", "x:Class base type differs from the XAML root", "{0}: {1} derives from {2}, but the XAML root element is {3}",
+            "Xamarin.Forms.Build", DiagnosticSeverity.Warning, true);
+
         /// <summary>Types of the x: namespace, as XAML 2009 names them.</summary>
         private static readonly Dictionary<string, string> s_XTypes = new Dictionary<string, string>
         {
@@ -92,7 +96,12 @@ namespace Xamarin.Forms.Build
                 string source;
                 try
                 {
-                    source = Emit(file, compilation);
+                    source = Emit(file, compilation, out string mismatch);
+                    if (mismatch != null)
+                    {
+                        context.ReportDiagnostic(Diagnostic.Create(s_BaseMismatch, Location.None, file.Path, file.ClassName,
+                            mismatch.Split('|')[0], mismatch.Split('|')[1]));
+                    }
                 }
                 catch (Exception e)
                 {
@@ -103,8 +112,9 @@ namespace Xamarin.Forms.Build
             }
         }
 
-        private static string Emit(XamlFile file, Compilation compilation)
+        private static string Emit(XamlFile file, Compilation compilation, out string mismatch)
         {
+            mismatch = null;
             XElement root = file.Document.Root;
             string className = file.ClassName;
             int dot = className.LastIndexOf('.');
@@ -155,7 +165,16 @@ namespace Xamarin.Forms.Build
                 sb.AppendLine("{");
             }
 
-            string baseType = hasBase ? null : TypeName(root, compilation);
+            string rootType = TypeName(root, compilation);
+            string baseType = hasBase ? null : rootType;
+            if (hasBase)
+            {
+                string declaredBase = "global::" + existing.BaseType.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat).Replace("global::", string.Empty);
+                if (declaredBase != rootType && compilation.GetTypeByMetadataName(rootType.Replace("global::", string.Empty)) != null)
+                {
+                    mismatch = declaredBase.Replace("global::", string.Empty) + "|" + rootType.Replace("global::", string.Empty);
+                }
+            }
             sb.Append("    ");
             if (classModifier != null)
             {
