@@ -1007,7 +1007,9 @@ namespace Xamarin.Forms.Xaml
                 arguments = typeArguments.Split(',').Select(a => ResolveTypeName(a.Trim(), element)).ToArray();
                 name += "`" + arguments.Length;
             }
-            Type type = XamlTypes.Resolve(element.Name.NamespaceName, name, m_Assembly, false);
+            // A markup extension written as an element (<local:ImageResource Source=".."/>) is found as NameExtension too.
+            Type type = XamlTypes.Resolve(element.Name.NamespaceName, name, m_Assembly, false)
+                ?? (arguments == null ? XamlTypes.Resolve(element.Name.NamespaceName, name, m_Assembly, true) : null);
             if (type == null)
             {
                 if (IsPlatformSpecific(element.Name.NamespaceName))
