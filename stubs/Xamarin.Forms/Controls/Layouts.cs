@@ -441,6 +441,10 @@ namespace Xamarin.Forms
             foreach (Element view in m_Views)
             {
                 m_Remove(view);
+                foreach (Element element in view.Descendants().ToList())
+                {
+                    element.UnbindAll();
+                }
             }
             m_Views.Clear();
             if (m_Empty != null)

@@ -235,6 +235,16 @@ namespace Xamarin.Forms
             }
         }
 
+        /// <summary>Ends every binding of this object (its view is thrown away: it stops following its sources).</summary>
+        internal virtual void UnbindAll()
+        {
+            foreach (PropertyEntry entry in m_Properties.Values)
+            {
+                entry.Binding?.Detach();
+                entry.Binding = null;
+            }
+        }
+
         internal BindingBase GetBinding(BindableProperty property)
         {
             return GetEntry(property, false)?.Binding?.Binding;

@@ -306,25 +306,56 @@ namespace Xamarin.Forms
         internal override BoundValue Attach(BindableObject target, BindableProperty property, bool fromStyle)
         {
             var bound = new ThemeBoundValue { Target = target, Property = property, Binding = this, FromStyle = fromStyle };
-            Application.ThemeChanged += bound.OnThemeChanged;
+            lock (s_Bound)
+            {
+                s_Bound.Add(new WeakReference<ThemeBoundValue>(bound));
+            }
             return bound;
+        }
+
+        /// <summary>The live theme bindings, held weakly: a thrown-away view does not stay alive for them.</summary>
+        static readonly List<WeakReference<ThemeBoundValue>> s_Bound = new List<WeakReference<ThemeBoundValue>>();
+
+        static AppThemeBinding()
+        {
+            Application.ThemeChanged += (s, e) => MainLoop.RunOnMainThread(ApplyAll);
+        }
+
+        static void ApplyAll()
+        {
+            var alive = new List<ThemeBoundValue>();
+            lock (s_Bound)
+            {
+                s_Bound.RemoveAll(r => !r.TryGetTarget(out ThemeBoundValue bound) || bound.Detached);
+                foreach (WeakReference<ThemeBoundValue> reference in s_Bound)
+                {
+                    if (reference.TryGetTarget(out ThemeBoundValue bound))
+                    {
+                        alive.Add(bound);
+                    }
+                }
+            }
+            foreach (ThemeBoundValue bound in alive)
+            {
+                bound.Apply();
+            }
         }
 
         sealed class ThemeBoundValue : BoundValue
         {
-            public void OnThemeChanged(object sender, EventArgs e)
-            {
-                MainLoop.RunOnMainThread(Apply);
-            }
+            public bool Detached;
 
             public override void Apply()
             {
-                Deliver(((AppThemeBinding)Binding).Current);
+                if (!Detached)
+                {
+                    Deliver(((AppThemeBinding)Binding).Current);
+                }
             }
 
             public override void Detach()
             {
-                Application.ThemeChanged -= OnThemeChanged;
+                Detached = true;
             }
         }
     }

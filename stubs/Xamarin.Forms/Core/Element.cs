@@ -388,6 +388,16 @@ namespace Xamarin.Forms
 
         #region Triggers
 
+        internal override void UnbindAll()
+        {
+            foreach (TriggerBase trigger in m_AttachedTriggers.ToList())
+            {
+                trigger.DetachFrom(this);
+            }
+            m_AttachedTriggers.Clear();
+            base.UnbindAll();
+        }
+
         void OnTriggersChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             foreach (TriggerBase trigger in m_AttachedTriggers.Except(m_Triggers).ToList())

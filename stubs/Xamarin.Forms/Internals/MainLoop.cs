@@ -24,7 +24,8 @@ namespace Xamarin.Forms.Internals
         /// <summary>Number of work items waiting.</summary>
         public static int PendingCount => s_Queue.Count;
 
-        /// <summary>Makes the calling thread the main thread and installs the loop's SynchronizationContext on it.</summary>
+        /// <summary>Makes the calling thread the main thread and installs the loop's SynchronizationContext on it
+        /// (RunPending and RunUntil do it too).</summary>
         public static void Install()
         {
             s_MainThread = Thread.CurrentThread;
@@ -110,19 +111,12 @@ namespace Xamarin.Forms.Internals
             return false;
         }
 
+        /// <summary>The thread that runs the loop is the main thread (a test runner may run each test on another thread).</summary>
         static void EnsureMainThread()
         {
-            if (s_MainThread == null || !s_MainThread.IsAlive)
+            if (s_MainThread != Thread.CurrentThread || !(SynchronizationContext.Current is MainLoopSynchronizationContext))
             {
                 Install();
-            }
-            else if (Thread.CurrentThread != s_MainThread)
-            {
-                throw new InvalidOperationException("The main loop runs on the main thread only.");
-            }
-            else if (!(SynchronizationContext.Current is MainLoopSynchronizationContext))
-            {
-                SynchronizationContext.SetSynchronizationContext(new MainLoopSynchronizationContext());
             }
         }
 

@@ -206,10 +206,10 @@ namespace Xamarin.Forms.Internals
                     Add(lines, indent, "<" + kind + ": " + (string.IsNullOrEmpty(input.Text) ? "(" + input.Placeholder + ")" : input.Text) + ">");
                     return;
                 case Switch toggle:
-                    AppendState(lines, indent, toggle.IsToggled ? "[on]" : "[off]");
+                    AppendState(toggle, lines, indent, toggle.IsToggled ? "[on]" : "[off]");
                     return;
                 case CheckBox check:
-                    AppendState(lines, indent, check.IsChecked ? "[x]" : "[ ]");
+                    AppendState(check, lines, indent, check.IsChecked ? "[x]" : "[ ]");
                     return;
                 case ITextRendered rendered:
                     foreach (string line in rendered.RenderText())
@@ -285,8 +285,20 @@ namespace Xamarin.Forms.Internals
             }
         }
 
-        static void AppendState(List<string> lines, string indent, string state)
+        /// <summary>A switch's state goes after the label beside it (the label before it in the same layout), else on its own line.</summary>
+        static void AppendState(View view, List<string> lines, string indent, string state)
         {
+            if (view.Parent is Layout<View> layout)
+            {
+                int index = layout.Children.IndexOf(view);
+                Label beside = layout.Children.Take(index).Reverse().OfType<Label>().FirstOrDefault(l => l.IsVisible && !string.IsNullOrWhiteSpace(l.Text));
+                string last = beside?.Text.Replace("\r", "").Split('\n').LastOrDefault(l => !string.IsNullOrWhiteSpace(l))?.Trim();
+                if (last != null && lines.Count > 0 && lines[lines.Count - 1] == indent + last)
+                {
+                    lines[lines.Count - 1] += " " + state;
+                    return;
+                }
+            }
             lines.Add(indent + state);
         }
 
