@@ -44,6 +44,17 @@ namespace Xamarin.Forms.Internals
             s_Queue.Add(action);
         }
 
+        /// <summary>Drops the work still queued (a test starting afresh); returns how many items were dropped.</summary>
+        public static int Clear()
+        {
+            int count = 0;
+            while (s_Queue.TryTake(out Action _))
+            {
+                count++;
+            }
+            return count;
+        }
+
         /// <summary>Runs the action now when on the main thread (or no main thread yet), else posts it.</summary>
         public static void RunOnMainThread(Action action)
         {
