@@ -73,8 +73,12 @@ namespace Xamarin.Forms
 
         protected ItemsView()
         {
-            m_Items = new ItemsController(() => ItemsSource, () => ItemTemplate, () => EmptyView, this, AddLogicalChild, RemoveLogicalChild);
+            m_Items = new ItemsController(() => ItemsSource, () => ItemTemplate, () => EmptyView, this,
+                (index, view) => InsertLogicalChild(index + ItemsOffset, view), RemoveLogicalChild);
         }
+
+        /// <summary>How many logical children (a header) come before the item views.</summary>
+        internal virtual int ItemsOffset => 0;
 
         public IEnumerable ItemsSource { get { return (IEnumerable)GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public DataTemplate ItemTemplate { get { return (DataTemplate)GetValue(ItemTemplateProperty); } set { SetValue(ItemTemplateProperty, value); } }
@@ -110,6 +114,8 @@ namespace Xamarin.Forms
 
         public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
         public object Footer { get { return GetValue(FooterProperty); } set { SetValue(FooterProperty, value); } }
+
+        internal override int ItemsOffset => Header is Element ? 1 : 0;
     }
 
     public class SelectableItemsView : StructuredItemsView
@@ -208,7 +214,8 @@ namespace Xamarin.Forms
 
         internal ItemsView()
         {
-            m_Items = new ItemsController(() => ItemsSource, () => ItemTemplate, () => null, this, AddLogicalChild, RemoveLogicalChild);
+            m_Items = new ItemsController(() => ItemsSource, () => ItemTemplate, () => null, this,
+                (index, view) => InsertLogicalChild(index + ItemsOffset, view), RemoveLogicalChild);
         }
 
         public IEnumerable ItemsSource { get { return (IEnumerable)GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
@@ -216,6 +223,9 @@ namespace Xamarin.Forms
 
         /// <summary>The cells (or views) made for the items, in item order.</summary>
         public IReadOnlyList<Element> ItemViews => m_Items.Views;
+
+        /// <summary>How many logical children (a header) come before the item views.</summary>
+        internal virtual int ItemsOffset => 0;
     }
 
     public enum ListViewSelectionMode
@@ -246,6 +256,8 @@ namespace Xamarin.Forms
         public Color SeparatorColor { get { return (Color)GetValue(SeparatorColorProperty); } set { SetValue(SeparatorColorProperty, value); } }
         public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
         public ListViewSelectionMode SelectionMode { get { return (ListViewSelectionMode)GetValue(SelectionModeProperty); } set { SetValue(SelectionModeProperty, value); } }
+
+        internal override int ItemsOffset => Header is Element ? 1 : 0;
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
         public event EventHandler<ItemTappedEventArgs> ItemTapped;

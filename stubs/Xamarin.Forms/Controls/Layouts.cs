@@ -385,7 +385,7 @@ namespace Xamarin.Forms
                     () => (DataTemplate)GetItemTemplateSelector(layout) ?? GetItemTemplate(layout),
                     () => GetEmptyView(layout) ?? GetEmptyViewTemplate(layout)?.CreateContent(),
                     layout,
-                    element => { if (element is View view) layout.Children.Add(view); },
+                    (index, element) => { if (element is View view) layout.Children.Insert(Math.Min(index, layout.Children.Count), view); },
                     element => { if (element is View view) layout.Children.Remove(view); });
                 layout.SetValue(ControllerProperty, controller);
             }
@@ -393,27 +393,31 @@ namespace Xamarin.Forms
         }
     }
 
-    /// <summary>Keeps the item views of an items source: made from the template with each item as BindingContext, remade on collection changes.</summary>
+    /// <summary>
+    /// Keeps the item views of an items source: made from the template with each item as BindingContext; an added
+    /// or removed item adds or removes its view, other collection changes make them all again.
+    /// </summary>
     internal sealed class ItemsController
     {
         readonly Func<IEnumerable> m_Source;
         readonly Func<DataTemplate> m_Template;
         readonly Func<object> m_EmptyView;
         readonly BindableObject m_Container;
-        readonly Action<Element> m_Add;
+        readonly Action<int, Element> m_Insert;
         readonly Action<Element> m_Remove;
         readonly List<Element> m_Views = new List<Element>();
         INotifyCollectionChanged m_Observed;
         Element m_Empty;
 
+        /// <param name="insert">Puts a view in the owner at an item index (0 = before the first item's view).</param>
         public ItemsController(Func<IEnumerable> source, Func<DataTemplate> template, Func<object> emptyView, BindableObject container,
-            Action<Element> add, Action<Element> remove)
+            Action<int, Element> insert, Action<Element> remove)
         {
             m_Source = source;
             m_Template = template;
             m_EmptyView = emptyView;
             m_Container = container;
-            m_Add = add;
+            m_Insert = insert;
             m_Remove = remove;
         }
 
@@ -428,7 +432,81 @@ namespace Xamarin.Forms
 
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            Internals.MainLoop.RunOnMainThread(Rebuild);
+            Internals.MainLoop.RunOnMainThread(() =>
+            {
+                if (sender == m_Observed)
+                {
+                    Apply(e);
+                    // Changes made on another thread arrive late: when the views no longer match the items, make them again.
+                    if (m_Source() is ICollection items && items.Count != m_Views.Count)
+                    {
+                        Rebuild();
+                    }
+                }
+            });
+        }
+
+        void Apply(NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null
+                && e.NewStartingIndex >= 0 && e.NewStartingIndex <= m_Views.Count)
+            {
+                HideEmptyView();
+                DataTemplate template = m_Template();
+                int index = e.NewStartingIndex;
+                foreach (object item in e.NewItems)
+                {
+                    Element view = DataTemplate.CreateItemView(template, item, m_Container);
+                    m_Views.Insert(index, view);
+                    m_Insert(index, view);
+                    index++;
+                }
+                return;
+            }
+            if (e.Action == NotifyCollectionChangedAction.Remove && e.OldItems != null
+                && e.OldStartingIndex >= 0 && e.OldStartingIndex + e.OldItems.Count <= m_Views.Count)
+            {
+                for (int i = 0; i < e.OldItems.Count; i++)
+                {
+                    Element view = m_Views[e.OldStartingIndex];
+                    m_Views.RemoveAt(e.OldStartingIndex);
+                    Discard(view);
+                }
+                ShowEmptyViewIfNone();
+                return;
+            }
+            Rebuild();
+        }
+
+        void Discard(Element view)
+        {
+            m_Remove(view);
+            foreach (Element element in view.Descendants().ToList())
+            {
+                element.UnbindAll();
+            }
+        }
+
+        void HideEmptyView()
+        {
+            if (m_Empty != null)
+            {
+                m_Remove(m_Empty);
+                m_Empty = null;
+            }
+        }
+
+        void ShowEmptyViewIfNone()
+        {
+            if (m_Views.Count == 0 && m_Empty == null)
+            {
+                object empty = m_EmptyView();
+                m_Empty = empty as Element ?? (empty is string text ? new Label { Text = text } : null);
+                if (m_Empty != null)
+                {
+                    m_Insert(0, m_Empty);
+                }
+            }
         }
 
         public void Rebuild()
@@ -440,18 +518,10 @@ namespace Xamarin.Forms
             }
             foreach (Element view in m_Views)
             {
-                m_Remove(view);
-                foreach (Element element in view.Descendants().ToList())
-                {
-                    element.UnbindAll();
-                }
+                Discard(view);
             }
             m_Views.Clear();
-            if (m_Empty != null)
-            {
-                m_Remove(m_Empty);
-                m_Empty = null;
-            }
+            HideEmptyView();
             IEnumerable source = m_Source();
             if (source is INotifyCollectionChanged observable)
             {
@@ -465,18 +535,10 @@ namespace Xamarin.Forms
                 {
                     Element view = DataTemplate.CreateItemView(template, item, m_Container);
                     m_Views.Add(view);
-                    m_Add(view);
+                    m_Insert(m_Views.Count - 1, view);
                 }
             }
-            if (m_Views.Count == 0)
-            {
-                object empty = m_EmptyView();
-                m_Empty = empty as Element ?? (empty is string text ? new Label { Text = text } : null);
-                if (m_Empty != null)
-                {
-                    m_Add(m_Empty);
-                }
-            }
+            ShowEmptyViewIfNone();
         }
     }
 }
