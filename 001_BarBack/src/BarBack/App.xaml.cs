@@ -10,10 +10,12 @@ using Syncfusion.Licensing;
 
 using BarBack.Common.Enum;
 using BarBack.Core.Context;
+using BarBack.Core.Context.BarBackContext;
 using BarBack.Core.Drink;
 using BarBack.Core.Flyweight.Definition;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Model;
+using BarBack.Core.Model.BarBackModel;
 using BarBack.Laboratory;
 using BarBack.Laboratory.Image;
 using BarBack.Page.Load;
@@ -48,7 +50,7 @@ namespace BarBack
             DisplayLaboratory.ApplyTheme();
             
             RootPage = new RootPage();
-            LoadPage = new LoadingPage(load: true);
+            LoadPage = new LoadingPage(animate: true);
             RootPage.Detail = new NavigationPage(LoadPage);
             MainPage = RootPage;
         }

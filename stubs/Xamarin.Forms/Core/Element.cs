@@ -246,6 +246,9 @@ namespace Xamarin.Forms
 
     public class VisualElement : NavigableElement
     {
+        /// <summary>Raised when layout gives the element a size; nothing is laid out here, so it is never raised.</summary>
+        public event EventHandler SizeChanged;
+
         public static readonly BindableProperty AnchorXProperty = BindableProperty.Create(nameof(AnchorX), typeof(double), typeof(VisualElement), 0.5);
         public static readonly BindableProperty AnchorYProperty = BindableProperty.Create(nameof(AnchorY), typeof(double), typeof(VisualElement), 0.5);
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), Color.Default);

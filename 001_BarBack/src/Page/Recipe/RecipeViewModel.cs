@@ -25,10 +25,6 @@ using BarBack.Common.Adapter;
 using BarBack.Laboratory.Recommend;
 using BarBack.Laboratory.Image;
 using BarBack.Utility;
-using BarBack.Laboratory.List;
-using BarBack.Laboratory.Indexing;
-using BarBack.Laboratory.Sorting;
-using BarBack.Laboratory.Filter;
 using BarBack.Laboratory.Personal;
 
 using BarBack.Page.Recipe.Info;

@@ -2,10 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-using BarBack.Common.Constants;
-using BarBack.Common.Utilities;
 using BarBack.Common.ViewModel;
-using BarBack.Data.Database;
 
 using Xamarin.Forms;
 

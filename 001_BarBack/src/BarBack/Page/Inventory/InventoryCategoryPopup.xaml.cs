@@ -1,5 +1,3 @@
-using BarBack.Interface;
-using BarBack.Models;
 using Rg.Plugins.Popup.Pages;
 using System.Collections.Generic;
 using Xamarin.Forms;

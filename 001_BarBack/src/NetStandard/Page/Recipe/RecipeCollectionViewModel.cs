@@ -1,13 +1,9 @@
 using BarBack.Common.ViewModel;
-using BarBack.Core.Database;
 using BarBack.Page.Recipe.List;
 using BarBack.Page.Root;
 using BarBack.Core.Drink;
-using BarBack.CrossPlatformExtension.Image;
 using System.Windows.Input;
 using Xamarin.Forms;
-using DrinkDatabase = BarBack.Core.Database.Drink.Drink;
-using RecipeDatabase = BarBack.Core.Database.Drink.Recipe;
 
 namespace BarBack.Page.Recipe
 {

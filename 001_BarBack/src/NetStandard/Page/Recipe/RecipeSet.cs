@@ -1,7 +1,4 @@
-using BarBack.Core.Database;
 using System.Collections.ObjectModel;
-using DrinkDatabase = BarBack.Core.Database.Drink.Drink;
-using RecipeDatabase = BarBack.Core.Database.Drink.Recipe;
 using System.Collections.Generic;
 using BarBack.Common.Adapter;
 using Xamarin.Forms;

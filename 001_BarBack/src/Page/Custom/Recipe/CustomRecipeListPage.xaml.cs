@@ -10,7 +10,6 @@ using Core = BarBack.Core;
 using Flyweights = BarBack.Core.Flyweight;
 using Models = BarBack.Core.Model;
 
-using ViewModel = BarBack.Core.ViewModel;
 using BarBack.Page.Custom.Recipe.Editor;
 using BarBack.Page.Custom.Pack;
 using Xamarin.Forms.Xaml;

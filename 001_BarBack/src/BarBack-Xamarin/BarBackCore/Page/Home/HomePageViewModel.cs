@@ -8,6 +8,7 @@ using BarBack.Core.Drink.Filter;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Model.BarBackModel;
 using BarBack.Common.Adapter;
+using BarBack.Common.Enum;
 using BarBack.Common.ViewModel;
 using BarBack.Laboratory.Personal;
 using BarBack.Storage;
@@ -788,7 +789,7 @@ namespace BarBack.Page.Home
             BarBackDrinkPackContext relevantPackContext = ArrayListUtility.SelectRandomFromList // There should only be 0 or 1 relevant drink pack at the most.
             (
                 candidates
-                .Where(x => x.Model.Type == DrinkPackType.BarBackDrinkPack
+                .Where(x => x.Model.Type == DrinkPackType.Premium
                     && (x.IsNew || x.IsRelevant)).ToList()
             );
 

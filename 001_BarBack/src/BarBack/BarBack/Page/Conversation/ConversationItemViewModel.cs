@@ -2,7 +2,6 @@ using BarBack.Common.Enum;
 using BarBack.Common.ViewModel;
 using BarBack.Laboratory.Conversation;
 using BarBack.Laboratory.Conversation.Director;
-using BarBack.Resources;
 using BarBack.Utility;
 
 using System;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using BarBack.Common.Enum;
 using BarBack.Common.Interface;
 using BarBack.Common.ViewModel;
-using BarBack.Localized;
 using BarBack.Templates;
 using BarBack.Utility;
 using Xamarin.Essentials;

@@ -9,14 +9,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using BarBack.Common.ViewModel;
-using BarBack.Data.Entity;
-using BarBack.Page.Base;
-using BarBack.Page.Browser;
 using BarBack.Page.Control.Selector;
-using BarBack.Common.Config;
 using Rg.Plugins.Popup.Services;
-using BarBack.Data;
-using BarBack.Const;
 using BarBack.Common;
 using Rg.Plugins.Popup.Pages;
 

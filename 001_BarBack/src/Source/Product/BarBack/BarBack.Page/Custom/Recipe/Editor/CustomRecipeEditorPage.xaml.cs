@@ -495,14 +495,14 @@ namespace BarBack.Page.Custom.Recipe.Editor
                                 UserDefInstruction to_add = new UserDefInstruction();
                                 to_add.QuantityID = quantity_flyweight.GetByTag(BarBackQuantity.TAG_HALFWAY_FILL).ID;
                                 to_add.ActivityID = activity_flyweight.GetByTag(BarBackActivity.TAG_FILL).ID;
-                                to_add.IngredientID = PageViewModel.CompleteLiquidFillItems[0].SelectedIngredient.SelectorItem.ID;
+                                to_add.IngredientID = ((IngredientEntryViewModel)PageViewModel.CompleteLiquidFillItems[0]).SelectedIngredient.SelectorItem.ID;
                                 to_add.GlassID = PageViewModel.GlassComponent.SelectorItem.ID;
                                 instructions.Add(to_add);
 
                                 UserDefInstruction to_add2 = new UserDefInstruction();
                                 to_add2.QuantityID = quantity_flyweight.GetByTag(BarBackQuantity.TAG_FILL).ID;
                                 to_add2.ActivityID = activity_flyweight.GetByTag(BarBackActivity.TAG_FILL).ID;
-                                to_add2.IngredientID = PageViewModel.CompleteLiquidFillItems[1].SelectedIngredient.SelectorItem.ID;
+                                to_add2.IngredientID = ((IngredientEntryViewModel)PageViewModel.CompleteLiquidFillItems[1]).SelectedIngredient.SelectorItem.ID;
                                 to_add2.GlassID = PageViewModel.GlassComponent.SelectorItem.ID;
                                 instructions.Add(to_add2);
                             }
@@ -512,7 +512,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
                                 UserDefInstruction to_add = new UserDefInstruction();
                                 to_add.QuantityID = quantity_flyweight.GetByTag(BarBackQuantity.TAG_FILL).ID;
                                 to_add.ActivityID = activity_flyweight.GetByTag(BarBackActivity.TAG_FILL).ID;
-                                to_add.IngredientID = PageViewModel.CompleteLiquidFillItems[0].SelectedIngredient.SelectorItem.ID;
+                                to_add.IngredientID = ((IngredientEntryViewModel)PageViewModel.CompleteLiquidFillItems[0]).SelectedIngredient.SelectorItem.ID;
                                 to_add.GlassID = PageViewModel.GlassComponent.SelectorItem.ID;
                                 instructions.Add(to_add);
                             }
