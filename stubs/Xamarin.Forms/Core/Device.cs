@@ -37,11 +37,11 @@ namespace Xamarin.Forms
 
         public static Task InvokeOnMainThreadAsync(Action action)
         {
-            return InvokeOnMainThreadAsync<object>(() =>
+            return InvokeOnMainThreadAsync(new Func<object>(() =>
             {
                 action();
                 return null;
-            });
+            }));
         }
 
         public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func)

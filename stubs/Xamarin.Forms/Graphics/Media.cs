@@ -207,44 +207,49 @@ namespace Xamarin.Forms
         }
     }
 
-    /// <summary>Animations: nothing is drawn, so each one sets its end values at once and completes.</summary>
+    /// <summary>Animations: nothing is drawn, so each one sets its end values at once and completes when its length has passed.</summary>
     public static class ViewExtensions
     {
         public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing easing = null)
         {
             view.TranslationX = x;
             view.TranslationY = y;
-            return Task.FromResult(true);
+            return Finish(length);
         }
 
         public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null)
         {
             view.Rotation = rotation;
-            return Task.FromResult(true);
+            return Finish(length);
         }
 
         public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing easing = null)
         {
             view.Scale = scale;
-            return Task.FromResult(true);
+            return Finish(length);
         }
 
         public static Task<bool> ScaleXTo(this VisualElement view, double scale, uint length = 250, Easing easing = null)
         {
             view.ScaleX = scale;
-            return Task.FromResult(true);
+            return Finish(length);
         }
 
         public static Task<bool> ScaleYTo(this VisualElement view, double scale, uint length = 250, Easing easing = null)
         {
             view.ScaleY = scale;
-            return Task.FromResult(true);
+            return Finish(length);
         }
 
         public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null)
         {
             view.Opacity = opacity;
-            return Task.FromResult(true);
+            return Finish(length);
+        }
+
+        static Task<bool> Finish(uint length)
+        {
+            return Task.Delay((int)length).ContinueWith(_ => false, TaskScheduler.Default);
         }
 
         public static void CancelAnimations(this VisualElement view)

@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content;
-using BarBack.Xam.Platform;
+using BarBack.Platform;
 using Xamarin.Forms;
 
 namespace BarBack.Droid.Platform

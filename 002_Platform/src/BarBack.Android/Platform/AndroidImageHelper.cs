@@ -1,12 +1,12 @@
 using System;
 using System.IO;
-using BarBack.Xam.Platform;
+using BarBack.Laboratory.Image;
 
 namespace BarBack.Droid.Platform
 {
     public class AndroidImageHelper : IPlatformImageHelper
     {
-        static string IMAGE_DIRECTORY = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        static string IMAGE_DIRECTORY => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 
         public bool SaveImage(byte[] data, string folder, string fileName, out string filePath)
         {

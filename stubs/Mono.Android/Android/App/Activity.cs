@@ -31,6 +31,13 @@ namespace Android.App
         {
         }
 
+        /// <summary>
+        /// The back key
+        /// </summary>
+        public virtual void OnBackPressed()
+        {
+        }
+
         #endregion
     }
 }

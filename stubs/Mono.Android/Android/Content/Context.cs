@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android: Android.Content.Context.
 using Android.App;
+using Android.Content.PM;
 using Android.Content.Res;
 
 namespace Android.Content
@@ -35,6 +36,10 @@ namespace Android.Content
         /// The app's resources (the device's display).
         /// </summary>
         public virtual Resources Resources => Resources.System;
+
+        public virtual PackageManager PackageManager { get; } = new PackageManager();
+
+        public virtual string PackageName => PackageManager.GetPackageInfo(null, 0).PackageName;
 
         /// <summary>
         /// The style resource id last set with SetTheme, 0 when none was set.
