@@ -1,13 +1,10 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 using Android.App;
 using BarBack.Core.Drink;
 using BarBack.Core.Drink.Interface;
 using BarBack.Droid.Platform;
-using BarBack.Platform;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -16,27 +13,12 @@ namespace BarBack.Tests.Android
     /// <summary>
     /// The Android head's databases: the assets copied into the app's data folder by AndroidDatabaseHelper and read by the app
     /// </summary>
-    public class AndroidDatabaseTests : IDisposable
+    public class AndroidDatabaseTests
     {
-        private readonly string m_DataFolder = Path.Combine(Path.GetTempPath(), "barback-tests-" + Guid.NewGuid().ToString("N"));
-
-        public AndroidDatabaseTests()
-        {
-            // the host's part: a fresh install in its own data folder
-            DeviceStorage.DataFolder = m_DataFolder;
-            Preferences.DataFolder = m_DataFolder;
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(m_DataFolder, true);
-        }
-
         [Fact]
         public void FreshInstallReadsTheSeededDrinksWithTheUserDatabaseUpgradedToVersion3()
         {
-            var helper = new AndroidDatabaseHelper(new Activity());
-            SetDatabaseHelper(helper);
+            Phone.Install();
 
             DrinkCollection drinks = DrinkCollection.All();
 
@@ -55,19 +37,10 @@ namespace BarBack.Tests.Android
             // both databases were copied from the assets into the app's files folder, and the user one upgraded by the app's scripts
             Assert.True(File.Exists(Path.Combine(DeviceStorage.FilesFolder, "db_recipes_main.db")));
             Assert.Equal(3, Preferences.Get("LAST_DATABASE_VERSION_USER", -1));
-            var user = helper.CreateConnection("db_recipes_user_data", "db");
+            var user = new AndroidDatabaseHelper(new Activity()).CreateConnection("db_recipes_user_data", "db");
             Assert.Equal(10, user.ExecuteScalar<int>("SELECT COUNT(*) FROM tbl_DrinkPackData WHERE dpd_pack_key LIKE 'm%' AND dpd_has = 1"));
             Assert.Equal(0, user.ExecuteScalar<int>("SELECT COUNT(*) FROM tbl_InstructionCreate"));
             user.Close();
-        }
-
-        /// <summary>
-        /// What App(PlatformData) does with the platform's helper (DatabaseManager is internal to the app)
-        /// </summary>
-        private static void SetDatabaseHelper(IPlatformDatabaseHelper helper)
-        {
-            Type databaseManager = typeof(DrinkCollection).Assembly.GetType("BarBack.Storage.Database.DatabaseManager", true);
-            databaseManager.GetProperty("DatabaseHelper", BindingFlags.Public | BindingFlags.Static).SetValue(null, helper);
         }
     }
 }
