@@ -121,6 +121,10 @@ namespace BarBack.Page.Conversation
 				{
 					 isPrompted = await PostConversationPart(part);
 				}
+				else
+				{
+					break;
+				}
 			}
 		}
 		private async Task<bool> AddConversationItems(ConversationSpeech speech, long responseTime)
