@@ -22,7 +22,7 @@ namespace BarBack.Tests.Android
 
             DrinkCollection drinks = DrinkCollection.All();
 
-            Assert.Equal(32, drinks.Count);
+            Assert.Equal(40, drinks.Count);
             IDrink margarita = drinks.Cast<IDrink>().Single(x => x.Name == "Margarita");
             Assert.Equal("m6", margarita.ContextKey);
             Assert.Equal(7, margarita.Instructions.Count);

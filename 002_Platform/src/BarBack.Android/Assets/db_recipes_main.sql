@@ -309,7 +309,7 @@ INSERT INTO tbl_IngredientAlternative (ial_ingredient_id_fkey, ial_ingredient_al
 -- dpk_type: 0 Premium, 1 Expansion, 2 Free, 4 Custom. Packs 1..10 are owned on a fresh install (user database script v3);
 -- a store pack's product id is lower('DRINK_PACK_' || dpk_tag)
 INSERT INTO tbl_DrinkPack VALUES
-    (1, 'Classics', 'CLASSICS_1', '2019-01-01 00:00:00', 'The drinks every bar should know how to make.', 'Fifteen timeless recipes', 2, 0),
+    (1, 'Classics', 'CLASSICS_1', '2019-01-01 00:00:00', 'The drinks every bar should know how to make.', 'Twenty-three timeless recipes', 2, 0),
     (2, 'Happy Hour', 'HAPPY_HOUR_1', '2019-06-01 00:00:00', 'Easy crowd-pleasers, from shots to frozen favorites.', 'Eleven party recipes', 2, 0),
     (11, 'Pop Culture', 'POP_CULTURE', '2020-06-01 00:00:00', 'Drinks made famous by the movies.', 'Shaken, not stirred', 0, 1),
     (12, 'Holiday Cheer', 'HOLIDAY_CHEER', '2020-11-15 00:00:00', 'Warm drinks and bubbles for the holidays.', 'A free gift from the BarBack', 2, 1);
@@ -339,6 +339,14 @@ INSERT INTO tbl_Drink VALUES
     (13, 'Tequila Sunrise', NULL, '2019-01-01 00:00:00', 2, 1, 1, 12),
     (14, 'Cosmopolitan', 'Cosmo', '2019-01-01 00:00:00', 4, 1, 2, 3),
     (15, 'Negroni', NULL, '2019-01-01 00:00:00', 3, 1, 1, 2),
+    (33, 'Mint Julep', NULL, '2019-01-01 00:00:00', 3, 1, 1, 9),
+    (34, 'Dark ''n'' Stormy', 'Dark and Stormy', '2019-01-01 00:00:00', 2, 1, 1, 9),
+    (35, 'Rob Roy', NULL, '2019-01-01 00:00:00', 4, 1, 2, 13),
+    (36, 'Sidecar', NULL, '2019-01-01 00:00:00', 1, 1, 2, 4),
+    (37, 'Boulevardier', NULL, '2019-01-01 00:00:00', 3, 1, 1, 2),
+    (38, 'Bee''s Knees', NULL, '2019-01-01 00:00:00', 1, 1, 2, 5),
+    (39, 'French 75', NULL, '2019-01-01 00:00:00', 1, 1, 2, 5),
+    (40, 'Gin Rickey', NULL, '2019-01-01 00:00:00', 2, 1, 1, 1),
     -- pack 2: Happy Hour
     (16, 'Moscow Mule', 'Vodka Buck', '2019-06-01 00:00:00', 2, 2, 1, 5),
     (17, 'Mimosa', NULL, '2019-06-01 00:00:00', 1, 2, 2, 4),
@@ -561,7 +569,63 @@ INSERT INTO recipe VALUES
 
     (32, 1, 'CHAMPAGNE_FLUTE', 'ADD', '1/2_OUNCE', 'CREME_DE_CASSIS'),
     (32, 2, 'CHAMPAGNE_FLUTE', 'FILL', 'FILL', 'CHAMPAGNE'),
-    (32, 3, 'CHAMPAGNE_FLUTE', 'GARNISH', 'GARNISH', 'LEMON_TWIST');
+    (32, 3, 'CHAMPAGNE_FLUTE', 'GARNISH', 'GARNISH', 'LEMON_TWIST'),
+
+    (33, 1, 'ROCKS', 'MUDDLE', 'FEW', 'MINT_LEAVES'),
+    (33, 2, 'ROCKS', 'ADD', '1/2_OUNCE', 'SIMPLE_SYRUP'),
+    (33, 3, 'ROCKS', 'FILL', 'FILL_ICE', 'ICE'),
+    (33, 4, 'ROCKS', 'ADD', '2_1/2_OUNCES', 'BOURBON'),
+    (33, 5, 'ROCKS', 'GARNISH', 'GARNISH', 'MINT_LEAVES'),
+
+    (34, 1, 'HIGHBALL', 'FILL', 'FILL_ICE', 'ICE'),
+    (34, 2, 'HIGHBALL', 'ADD', '1/2_OUNCE', 'LIME_JUICE'),
+    (34, 3, 'HIGHBALL', 'FILL', 'FILL', 'GINGER_BEER'),
+    (34, 4, 'HIGHBALL', 'SPOON_FLOAT_LIGHT', '2_OUNCES', 'DARK_RUM'),
+    (34, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LIME_WEDGE'),
+
+    (35, 1, 'MIXING_GLASS', 'ADD', 'MIXING_ICE', 'ICE'),
+    (35, 2, 'MIXING_GLASS', 'ADD', '2_OUNCES', 'SCOTCH'),
+    (35, 3, 'MIXING_GLASS', 'ADD', '1_OUNCE', 'SWEET_VERMOUTH'),
+    (35, 4, 'MIXING_GLASS', 'ADD', '2-4_DROPS', 'BITTERS'),
+    (35, 5, 'MARTINI', 'STIR_AND_STRAIN', 'INTO', 'GLASS'),
+    (35, 6, 'MARTINI', 'GARNISH', 'GARNISH', 'CHERRY'),
+
+    (36, 1, 'COUPE', 'RIM', 'GARNISH', 'SUGAR'),
+    (36, 2, 'MIXING_TIN', 'ADD', 'MIXING_ICE', 'ICE'),
+    (36, 3, 'MIXING_TIN', 'ADD', '2_OUNCES', 'BRANDY'),
+    (36, 4, 'MIXING_TIN', 'ADD', '3/4_OUNCE', 'TRIPLE_SEC'),
+    (36, 5, 'MIXING_TIN', 'ADD', '3/4_OUNCE', 'LEMON_JUICE'),
+    (36, 6, 'COUPE', 'SHAKE_AND_STRAIN', 'INTO', 'GLASS'),
+    (36, 7, 'COUPE', 'GARNISH', 'GARNISH', 'ORANGE_PEEL'),
+
+    (37, 1, 'MIXING_GLASS', 'ADD', 'MIXING_ICE', 'ICE'),
+    (37, 2, 'MIXING_GLASS', 'ADD', '1_1/2_OUNCES', 'BOURBON'),
+    (37, 3, 'MIXING_GLASS', 'ADD', '1_OUNCE', 'CAMPARI'),
+    (37, 4, 'MIXING_GLASS', 'ADD', '1_OUNCE', 'SWEET_VERMOUTH'),
+    (37, 5, 'ROCKS', 'FILL', 'FILL_ICE', 'ICE'),
+    (37, 6, 'ROCKS', 'STIR_AND_STRAIN', 'INTO', 'GLASS'),
+    (37, 7, 'ROCKS', 'GARNISH', 'GARNISH', 'ORANGE_PEEL'),
+
+    (38, 1, 'MIXING_TIN', 'ADD', 'MIXING_ICE', 'ICE'),
+    (38, 2, 'MIXING_TIN', 'ADD', '2_OUNCES', 'GIN'),
+    (38, 3, 'MIXING_TIN', 'ADD', '3/4_OUNCE', 'LEMON_JUICE'),
+    (38, 4, 'MIXING_TIN', 'ADD', '3/4_OUNCE', 'HONEY'),
+    (38, 5, 'COUPE', 'SHAKE_AND_STRAIN', 'INTO', 'GLASS'),
+    (38, 6, 'COUPE', 'GARNISH', 'GARNISH', 'LEMON_TWIST'),
+
+    (39, 1, 'MIXING_TIN', 'ADD', 'MIXING_ICE', 'ICE'),
+    (39, 2, 'MIXING_TIN', 'ADD', '1_OUNCE', 'GIN'),
+    (39, 3, 'MIXING_TIN', 'ADD', '1/2_OUNCE', 'LEMON_JUICE'),
+    (39, 4, 'MIXING_TIN', 'ADD', '1/2_OUNCE', 'SIMPLE_SYRUP'),
+    (39, 5, 'CHAMPAGNE_FLUTE', 'SHAKE_AND_STRAIN', 'INTO', 'GLASS'),
+    (39, 6, 'CHAMPAGNE_FLUTE', 'TOP', 'TOP', 'CHAMPAGNE'),
+    (39, 7, 'CHAMPAGNE_FLUTE', 'GARNISH', 'GARNISH', 'LEMON_TWIST'),
+
+    (40, 1, 'HIGHBALL', 'FILL', 'FILL_ICE', 'ICE'),
+    (40, 2, 'HIGHBALL', 'ADD', '2_OUNCES', 'GIN'),
+    (40, 3, 'HIGHBALL', 'ADD', '1/2_OUNCE', 'LIME_JUICE'),
+    (40, 4, 'HIGHBALL', 'FILL', 'FILL', 'CLUB_SODA'),
+    (40, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LIME_WEDGE');
 
 INSERT INTO tbl_InstructionCreate (inc_drink_id_fkey, inc_glass_id_fkey, inc_activity_id_fkey, inc_quantity_id_fkey,
     inc_ingredient_id_fkey, inc_order)
