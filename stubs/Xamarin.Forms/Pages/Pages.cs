@@ -451,15 +451,13 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                if (HasAppeared)
-                {
-                    old?.SendDisappearing();
-                }
                 RemoveLogicalChild(old);
                 m_Detail = value;
                 AddLogicalChild(value);
+                // as on the device, the page replaced disappears once the new one is the Detail
                 if (HasAppeared)
                 {
+                    old?.SendDisappearing();
                     value?.SendAppearing();
                 }
                 OnPropertyChanged(nameof(Detail));
