@@ -24,6 +24,8 @@ namespace BarBack.Tests.Jobs
     {
         private const int INGREDIENT_SILVER_TEQUILA = 9;
         private const int INGREDIENT_GRENADINE = 36;
+        private const int INGREDIENT_LIME_JUICE = 28;
+        private const int INGREDIENT_SIMPLE_SYRUP = 45;
 
         [Fact]
         public void SettingsApplyAtOnceFollowRecipesAndSurviveRestart()
@@ -64,6 +66,24 @@ namespace BarBack.Tests.Jobs
             Assert.True(phone.Shows("In stock ignores garnishes [on]"), phone.ScreenText);
             Assert.Equal(new object[] { "Light", "Metric" }, phone.ShownPage.Descendants().OfType<CollectionView>().Select(x => x.SelectedItem));
             Assert.Contains("Tequila Sunrise", OpenRecipes(phone));
+        }
+
+        [Fact]
+        public void InStockIgnoringGlassesLeavesOutTheGlassAndTheMixingTools()
+        {
+            Phone phone = Phone.Install();
+            // Daiquiri: shaken in a tin, strained into a coupe; the starter bar has neither, nor a mixing glass
+            var ingredients = FlyweightManager.GetContextFlyweight<BarBackIngredientContext, BarBackIngredient>();
+            ingredients.GetByID(INGREDIENT_LIME_JUICE).IsOwnedByUser = true;
+            ingredients.GetByID(INGREDIENT_SIMPLE_SYRUP).IsOwnedByUser = true;
+
+            phone.OpenMenu("Settings");
+            Toggle(phone, "In stock filter on by default");
+            Assert.DoesNotContain("Daiquiri", OpenRecipes(phone));
+
+            phone.OpenMenu("Settings");
+            Toggle(phone, "In stock ignores glasses");
+            Assert.Contains("Daiquiri", OpenRecipes(phone));
         }
 
         [Fact]
