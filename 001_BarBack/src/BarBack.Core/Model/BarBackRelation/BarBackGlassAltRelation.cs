@@ -11,7 +11,7 @@ using BarBack.Storage.Database.Record;
 namespace BarBack.Core.Model.BarBackRelation
 {
     [System.Diagnostics.DebuggerDisplay("S:{SourceBarBackModel.Name}, T:{TargetBarBackModel.Name}, P:{Priority}")]
-    public class BarBackGlassAltRelation : IBarBackRelation<BarBackGlass>
+    public class BarBackGlassAltRelation : IBarBackRelation<BarBackGlass>, IDatabaseRecordRelation
     {
         // ---------------------------------------------------------------------
         // Constants

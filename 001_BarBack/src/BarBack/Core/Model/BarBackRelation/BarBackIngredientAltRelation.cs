@@ -10,7 +10,7 @@ namespace BarBack.Core.Model.BarBackRelation
     using System.Diagnostics;
 
     [DebuggerDisplay("S:{SourceBarBackModel.Name}, T:{TargetBarBackModel.Name}, P:{Priority}")]
-    public class BarBackIngredientAltRelation : IBarBackRelation<BarBackIngredient>
+    public class BarBackIngredientAltRelation : IBarBackRelation<BarBackIngredient>, IDatabaseRecordRelation
     {
         public int Priority { get; private set; }
 
