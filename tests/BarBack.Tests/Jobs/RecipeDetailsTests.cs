@@ -8,6 +8,7 @@ using BarBack.Core.Drink;
 using BarBack.Core.Drink.Filter;
 using BarBack.Page.Load;
 using BarBack.Page.Recipe.Info;
+using BarBack.Page.Recipe.List;
 using BarBack.Page.Recipe.List.Filter;
 using BarBack.Utility;
 
@@ -55,11 +56,15 @@ namespace BarBack.Tests.Jobs
             phone.Tap(similar[0]);
             Assert.IsType<RecipePreviewPopup>(phone.ShownPage);
             Assert.Contains(similar[0], phone.Screen.SkipWhile(x => x != "=== popup ===").Skip(1).First());
-            phone.Tap("CLOSE");
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            // the similar recipe's details take the place of these details
+            phone.Tap("VIEW DETAILS");
+            Assert.IsType<RecipeDetailsPage>(phone.ShownPage);
+            Assert.Equal(similar[0], phone.ShownPage.Title);
+            phone.Back();
+            Assert.IsType<RecipeListPage>(phone.ShownPage);
 
             phone.OpenMenu("Recipe Book");
-            AssertLines(phone, "Recently Viewed", "- Cuba Libre");
+            AssertLines(phone, "Recently Viewed", "- " + similar[0], "- Cuba Libre");
         }
 
         [Fact]
