@@ -83,6 +83,7 @@ namespace BarBack
         {
             if (PreferenceManager.IsFirstRunEver)
             {
+                PersistentUtility.SetLastInventoryUpdate(DateTime.Now);
                 PersistentUtility.SetLastAskTheBarBack(DateTime.Now);
                 PersistentUtility.SetLastDrinkPackAcquired(DateTime.Now);
             }

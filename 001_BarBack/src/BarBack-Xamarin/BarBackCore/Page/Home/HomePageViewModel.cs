@@ -306,7 +306,7 @@ namespace BarBack.Page.Home
         {
             get
             {
-                return "test";
+                return PersonalLaboratory.GetStoreButtonSubtext();
             }
         }
 
