@@ -33,6 +33,7 @@ namespace BarBack.Tests.Jobs
             Assert.False(string.IsNullOrEmpty(home.WelcomeHeader));
             Assert.True(phone.Shows(home.WelcomeHeader) && phone.Shows(home.WelcomeText), phone.ScreenText);
             Assert.True(phone.Shows(home.DrinkOfTheDaySummary), phone.ScreenText);
+            Assert.NotNull(home.DrinkOfTheDayDrinkImage);
             Assert.True(home.HasQuote && phone.Shows(home.Quote), phone.ScreenText);
             Assert.True(phone.Shows("Pop Culture") && phone.Shows("Holiday Cheer"), phone.ScreenText);
             Assert.Contains(phone.Screen, line => STORE_SUBTEXTS.Contains(line));
@@ -57,6 +58,10 @@ namespace BarBack.Tests.Jobs
                 phone.Back();
                 Assert.IsType<HomePage>(phone.ShownPage);
             }
+
+            phone.Tap("Holiday Cheer");
+            Assert.IsType<StorePackDetailsPopup>(PopupNavigation.Instance.PopupStack.Last());
+            Assert.True(phone.Shows("A free gift from the BarBack"), phone.ScreenText);
         }
 
         [Fact]
@@ -116,7 +121,7 @@ namespace BarBack.Tests.Jobs
         }
 
         [Fact]
-        public void TheBannerShowsARelevantPremiumPackAndOpensItsDetails()
+        public void TheBannerShowsARelevantOrNewPremiumPackAndOpensItsDetails()
         {
             Phone phone = Phone.Install();
             Assert.False(HomeViewModel(phone).HasRelevantDrinkPack);
@@ -130,6 +135,12 @@ namespace BarBack.Tests.Jobs
             phone.Tap("Hot right now");
             Assert.IsType<StorePackDetailsPopup>(PopupNavigation.Instance.PopupStack.Last());
             Assert.True(phone.Shows("Pop Culture"), phone.ScreenText);
+
+            // a premium pack out in the last 14 days is the banner's too, as new
+            RunOnMainDatabase("DELETE FROM tbl_DrinkPackRelevanceDate WHERE dpd_pack_id_fkey = 11");
+            RunOnMainDatabase($"UPDATE tbl_DrinkPack SET dpk_timestamp = '{DateTime.Now.AddDays(-1):yyyy-MM-dd HH:mm:ss}' WHERE dpk_id_pkey = 11");
+            phone.Restart();
+            Assert.True(phone.Shows("Out now") && !phone.Shows("Pop Culture"), phone.ScreenText);
         }
 
         private static HomePageViewModel HomeViewModel(Phone phone)

@@ -60,7 +60,7 @@ INSERT INTO tbl_DrinkType VALUES
 INSERT INTO tbl_DrinkTemp VALUES
     (1, 'DRINKTEMP_ICED', 'Iced'),
     (2, 'DRINKTEMP_CHILLED', 'Chilled'),
-    (3, 'DRINKTEMP_ROOM', 'Room Temperature'),
+    (3, 'DRINKTEMP_ROOM', 'Room'),
     (4, 'DRINKTEMP_WARM', 'Warm'),
     (5, 'DRINKTEMP_FROZEN', 'Frozen');
 
