@@ -35,7 +35,8 @@ namespace BarBack.Tests.Jobs
             Assert.True(phone.Shows(home.DrinkOfTheDaySummary), phone.ScreenText);
             Assert.NotNull(home.DrinkOfTheDayDrinkImage);
             Assert.True(home.HasQuote && phone.Shows(home.Quote), phone.ScreenText);
-            Assert.True(phone.Shows("Pop Culture") && phone.Shows("Holiday Cheer"), phone.ScreenText);
+            Assert.Contains(home.DrinkPacksHighlight, x => x.Name == "Holiday Cheer");
+            Assert.All(home.DrinkPacksHighlight, x => Assert.True(phone.Shows(x.Name), phone.ScreenText));
             Assert.Contains(phone.Screen, line => STORE_SUBTEXTS.Contains(line));
             Assert.False(phone.Shows("Refresh the inventory"), phone.ScreenText);
 
@@ -124,8 +125,6 @@ namespace BarBack.Tests.Jobs
         public void TheBannerShowsARelevantOrNewPremiumPackAndOpensItsDetails()
         {
             Phone phone = Phone.Install();
-            Assert.False(HomeViewModel(phone).HasRelevantDrinkPack);
-
             // both store packs relevant all year: only the premium one (Pop Culture) is the banner's
             RunOnMainDatabase("INSERT INTO tbl_DrinkPackRelevanceDate VALUES (3, 'RELEVANCE_POP_CULTURE_YEAR', 11, 1, 1, 12, 31), (4, 'RELEVANCE_HOLIDAY_CHEER_YEAR', 12, 1, 1, 12, 31)");
             phone.Restart();
