@@ -440,7 +440,8 @@ namespace Xamarin.Forms
             }
         }
 
-        /// <summary>The page shown; the one replaced disappears and the new one appears.</summary>
+        /// <summary>The page shown; the one replaced disappears (Detail already names the new one, as on the
+        /// platform, where the old view leaves the screen once the new detail is set) and the new one appears.</summary>
         public Page Detail
         {
             get { return m_Detail; }
@@ -451,15 +452,12 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                if (HasAppeared)
-                {
-                    old?.SendDisappearing();
-                }
                 RemoveLogicalChild(old);
                 m_Detail = value;
                 AddLogicalChild(value);
                 if (HasAppeared)
                 {
+                    old?.SendDisappearing();
                     value?.SendAppearing();
                 }
                 OnPropertyChanged(nameof(Detail));
