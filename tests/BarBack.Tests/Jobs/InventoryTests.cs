@@ -43,7 +43,6 @@ namespace BarBack.Tests.Jobs
             phone.OpenMenu("Recipe Book");
             Assert.True(phone.ShownPage is LoadingPage, phone.ScreenText);
             Assert.True(phone.WaitFor(() => !(phone.ShownPage is LoadingPage)), phone.ScreenText);
-            phone.Settle();
             Assert.Contains("- " + DRINK, RecipeBookInStock(phone));
             Assert.Contains(InStockFilterList(phone), x => x.Contains(DRINK));
             Assert.True(PersistentUtility.GetLastInventoryUpdate() >= start);
@@ -57,6 +56,22 @@ namespace BarBack.Tests.Jobs
             Assert.True(FlyweightManager.GetUserDataFlyweight<UserDataGlass>().GetByContextKey("m4").IsOwnedByUserTimestamp >= start);
             Assert.True(FlyweightManager.GetUserDataFlyweight<UserDataIngredient>().GetByContextKey("m17").IsOwnedByUserTimestamp >= start);
             Assert.Contains("- " + DRINK, RecipeBookInStock(phone));
+        }
+
+        [Fact]
+        public void UnowningASeededItemUpdatesItsRowAndTakesItsDrinkOutOfStock()
+        {
+            Phone phone = Phone.Install();
+            Assert.Contains("- Screwdriver", RecipeBookInStock(phone));
+            phone.OpenMenu("Inventory");
+            phone.Tap("Orange Slice");
+            Assert.False(ItemOnPage(phone, "Orange Slice").IsOwnedByUser);
+
+            phone.Restart();
+            phone.OpenMenu("Inventory");
+            Assert.False(ItemOnPage(phone, "Orange Slice").IsOwnedByUser);
+            Assert.True(ItemOnPage(phone, "Lime Wedge").IsOwnedByUser);
+            Assert.Equal(new[] { "- Cape Codder", "- Cuba Libre", "- Gin and Tonic" }, RecipeBookInStock(phone).OrderBy(x => x));
         }
 
         [Fact]
@@ -126,10 +141,12 @@ namespace BarBack.Tests.Jobs
                 .First(x => x.Text == name);
         }
 
-        /// <summary>The Recipe Book's "In Stock" section</summary>
+        /// <summary>The Recipe Book's "In Stock" section, once the drinks are refreshed (when the inventory changed)</summary>
         private static List<string> RecipeBookInStock(Phone phone)
         {
             phone.OpenMenu("Recipe Book");
+            phone.WaitFor(() => !(phone.ShownPage is LoadingPage));
+            phone.Settle();
             return phone.Screen.SkipWhile(x => x != "In Stock").Skip(1).TakeWhile(x => x.StartsWith("- ")).ToList();
         }
 
