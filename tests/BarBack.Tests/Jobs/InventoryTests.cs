@@ -106,7 +106,7 @@ namespace BarBack.Tests.Jobs
         {
             Phone phone = Phone.Install();
             phone.OpenMenu("Inventory");
-            SearchBar search = phone.ShownPage.Descendants().OfType<SearchBar>().First(x => x.IsVisible);
+            SearchBar search = PageText.VisibleElements(phone.ShownPage).OfType<SearchBar>().Single();
 
             search.Text = "rum";
             Assert.True(phone.WaitFor(() => !phone.Shows("Vodka")), phone.ScreenText);
