@@ -440,7 +440,8 @@ namespace Xamarin.Forms
             }
         }
 
-        /// <summary>The page shown; the one replaced disappears and the new one appears.</summary>
+        /// <summary>The page shown; the one replaced disappears (Detail already names the new one, as on the
+        /// platform, where the old view leaves the screen once the new detail is set) and the new one appears.</summary>
         public Page Detail
         {
             get { return m_Detail; }
