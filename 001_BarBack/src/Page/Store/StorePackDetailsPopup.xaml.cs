@@ -20,10 +20,6 @@ namespace BarBack.Page.Store
             PackViewModel = packViewModel;
             BindingContext = packViewModel;
             InitializeComponent();
-
-            // "Get pack" stays for an owned pack too: it closes the popup, and the
-            // icon-tap sequence of PackViewModel goes through it.
-            GoToRecipesButton.IsVisible = packViewModel.DrinkPack.IsOwnedByUser;
         }
 
         private async void OnGoToRecipes(object sender, EventArgs e)

@@ -10,9 +10,8 @@ namespace BarBack.Resource.DataTemplate
         {
             InitializeComponent();
 
-            Add("DATA_TEMPLATE_STORE_PACK_LIST_STORE_PREMIUM", this["PackDataTemplateListView"]);
             Add("DATA_TEMPLATE_PACK_LIST_STORE_EXP_FREE", this["PackDataTemplateListView"]);
-            Add("DATA_TEMPLATE_PACK_LIST_STORE_OWNED", new Xamarin.Forms.DataTemplate(() => new PackTemplate { parentValues = new object[] { this } }.LoadDataTemplate()));
+            Add("DATA_TEMPLATE_PACK_LIST_STORE_OWNED", this["PackDataTemplateListView"]);
             Add("DATA_TEMPLATE_PACK_CARD", new Xamarin.Forms.DataTemplate(() => new al { parentValues = new object[] { this } }.LoadDataTemplate()));
         }
     }
