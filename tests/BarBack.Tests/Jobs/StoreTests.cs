@@ -40,8 +40,10 @@ namespace BarBack.Tests.Jobs
             Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0 && phone.Shows("Hot Toddy")), phone.ScreenText);
             Assert.True(phone.Shows("Irish Coffee") && phone.Shows("Kir Royale") && !phone.Shows("Margarita"), phone.ScreenText);
 
+            // Owned packs come newest first
             OpenStoreTab(phone, "Your Packs");
-            Assert.True(phone.Shows("Holiday Cheer"), phone.ScreenText);
+            Assert.True(phone.Screen.ToList().IndexOf("- Holiday Cheer") is int index && index >= 0
+                && index < phone.Screen.ToList().IndexOf("- Classics"), phone.ScreenText);
             Assert.True(RecipeListShows(phone, "Hot Toddy"), phone.ScreenText);
         }
 
