@@ -1,8 +1,10 @@
+using System;
 using System.Linq;
 
 using BarBack.Core.Drink;
 using BarBack.Core.Drink.Interface;
 using BarBack.Page.Other;
+using BarBack.Utility;
 
 using Rg.Plugins.Popup.Services;
 
@@ -37,6 +39,28 @@ namespace BarBack.Tests.Jobs
             Assert.All(DrinkCollection.All().Cast<IDrink>(), x => Assert.False(x.UserCanCreate, x.Model.Name));
             phone.OpenMenu("Recipe Book");
             Assert.False(phone.Shows("In Stock"), phone.ScreenText);
+        }
+
+        [Fact]
+        public void DesyncedDatabasesAreReplacedOrUpgradedAtTheNextStart()
+        {
+            DateTime installed = DateTime.Now.AddSeconds(-1);
+            Phone phone = Phone.Install();
+            StoreTests.OpenStoreTab(phone, "Free");
+            phone.Tap("Holiday Cheer");
+            StoreTests.PageTap(phone, "GET PACK");
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0), phone.ScreenText);
+
+            OpenPackAndTapIcon(phone, "Classics", 9);
+            phone.Tap("GET PACK");
+            TapAndWait(phone, "Desync Main Database");
+            TapAndWait(phone, "Desync User Database");
+            phone.Restart();
+
+            // The main database is a fresh copy; the user's database keeps the pack
+            Assert.True(PersistentUtility.GetLastDrinkPackAcquired() < installed);
+            StoreTests.OpenStoreTab(phone, "Your Packs");
+            Assert.True(phone.Shows("Holiday Cheer"), phone.ScreenText);
         }
 
         [Fact]

@@ -24,7 +24,11 @@ namespace BarBack.Tests.Jobs
         public void FreePackIsGrantedAndItsDrinksJoinTheRecipeList()
         {
             Phone phone = Phone.Install();
-            DateTime before = DateTime.Now.AddSeconds(-1);
+            DateTime stampedAtStart = PersistentUtility.GetLastDrinkPackAcquired();
+            while (DateTime.Now < stampedAtStart.AddSeconds(1))
+            {
+                System.Threading.Thread.Sleep(50);
+            }
             OpenStoreTab(phone, "Free");
             Assert.True(phone.Shows("Holiday Cheer"), phone.ScreenText);
 
@@ -33,7 +37,7 @@ namespace BarBack.Tests.Jobs
             PageTap(phone, "GET PACK");
             Assert.True(phone.WaitFor(() => phone.Shows("View New Recipes")), phone.ScreenText);
             Assert.True(phone.Shows("No drink packs left in this category"), phone.ScreenText);
-            Assert.True(PersistentUtility.GetLastDrinkPackAcquired() >= before);
+            Assert.True(PersistentUtility.GetLastDrinkPackAcquired() > stampedAtStart);
 
             // The acquired popup leads to the pack's recipes
             phone.Tap("View New Recipes");
