@@ -7,8 +7,8 @@ using Xamarin.Forms.Xaml;
 namespace BarBack.Page.Store
 {
     /// <summary>
-    /// The details of a drink pack: banner, descriptions and recipes, with the button to get it
-    /// (or, once owned, to go to its recipes).
+    /// The details of a drink pack: banner, descriptions and recipes, with the buttons to get it
+    /// and to go to its recipes (the owned ones among them).
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StorePackDetailsPopup : PopupPage
