@@ -7,8 +7,8 @@ using Xamarin.Forms.Xaml;
 namespace BarBack.Page.Store
 {
     /// <summary>
-    /// The details of a drink pack: banner, descriptions and recipes, with the button to get it
-    /// (or, once owned, to go to its recipes).
+    /// The details of a drink pack: banner, descriptions and recipes, with the buttons to get it
+    /// and to go to its recipes (the owned ones among them).
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StorePackDetailsPopup : PopupPage
@@ -20,10 +20,6 @@ namespace BarBack.Page.Store
             PackViewModel = packViewModel;
             BindingContext = packViewModel;
             InitializeComponent();
-
-            // "Get pack" stays for an owned pack too: it closes the popup, and the
-            // icon-tap sequence of PackViewModel goes through it.
-            GoToRecipesButton.IsVisible = packViewModel.DrinkPack.IsOwnedByUser;
         }
 
         private async void OnGoToRecipes(object sender, EventArgs e)
