@@ -51,6 +51,28 @@ namespace BarBack.Tests.Jobs
         }
 
         [Fact]
+        public void BookmarksAreListedByTheDateTheyWereBookmarked()
+        {
+            Phone phone = Phone.Install();
+            phone.OpenMenu("Recipe Book");
+            string[] bookmarked = { "Gin and Tonic", "Screwdriver", "Cuba Libre" };
+            foreach (string drink in bookmarked)
+            {
+                phone.Tap(drink);
+                Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count > 0), phone.ScreenText);
+                Xamarin.Forms.Page preview = PopupNavigation.Instance.PopupStack.Last();
+                preview.Descendants().OfType<Image>().First(x => x.GestureRecognizers.Count > 0).SendTapped();
+                phone.Tap("CLOSE");
+                // the user database keeps the bookmark time to the second
+                System.Threading.Thread.Sleep(1100);
+            }
+
+            phone.OpenMenu("Home");
+            phone.OpenMenu("Recipe Book");
+            Assert.Equal(bookmarked, ItemViewsOf(phone.ShownPage, "Bookmarks").Select(NameOf));
+        }
+
+        [Fact]
         public void ListSearchNarrowsByNameAndClearingRestoresIt()
         {
             Phone phone = OpenRecipeList();

@@ -145,7 +145,7 @@ namespace BarBack.Page.Recipe
         DrinkFilter filterBookmark = new DrinkFilter();
         filterBookmark.AddInclusiveBookmark();
         DrinkCollection bookmarkCollection = filterBookmark.Filter( ownedDrinkCollection );
-        bookmarkCollection.OrderByDateBookmarked();
+        bookmarkCollection = bookmarkCollection.OrderByDateBookmarked();
         if( bookmarkCollection.Count > COLLECTION_SIZE_MAX )
         {
           bookmarkCollection = bookmarkCollection.Sublist( 0, COLLECTION_SIZE_MAX );
