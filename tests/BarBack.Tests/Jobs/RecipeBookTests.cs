@@ -48,6 +48,10 @@ namespace BarBack.Tests.Jobs
             phone.Tap("Cuba Libre");
             Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count > 0), phone.ScreenText);
             Assert.True(phone.Shows("VIEW DETAILS"), phone.ScreenText);
+            phone.Tap("CLOSE");
+
+            phone.Tap("Custom");
+            Assert.True(phone.WaitFor(() => phone.ShownPage.Title == "Custom Drink Packs"), phone.ScreenText);
         }
 
         [Fact]
@@ -137,7 +141,9 @@ namespace BarBack.Tests.Jobs
         [Fact]
         public void ParentColorPickedInTheCategoryPopupTakesItsChildren()
         {
-            Phone phone = OpenRecipeList();
+            // the book's Filter button opens the list with the filter page on it
+            Phone phone = Phone.Install();
+            phone.OpenMenu("Recipe Book");
             OpenFilter(phone);
 
             // Colors: View All (the third category); Orange (Screwdriver, Mimosa) has the child Red Orange (Manhattan)
