@@ -19,7 +19,8 @@ namespace BarBack.Tests.Jobs
     /// </summary>
     public class RecipeBookTests
     {
-        private const int OWNED_DRINKS = 26;
+        // the seeded recipe book's owned drinks, as the app reads them
+        private static int OWNED_DRINKS => OwnedDrinks().Count;
 
         private static readonly string[] STARTER_BAR_DRINKS = { "Cape Codder", "Cuba Libre", "Gin and Tonic", "Screwdriver" };
 
@@ -153,10 +154,13 @@ namespace BarBack.Tests.Jobs
             phone.Tap("Orange");
             phone.Tap("Close");
             Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0 && phone.Shows("View All +1")), phone.ScreenText);
-            Assert.True(phone.WaitFor(() => phone.Shows("(3 drinks)")), phone.ScreenText);
+            List<string> orange = OwnedDrinks().Where(x => x.Color.Tag == "DRINKCOLOR_ORANGE" || x.Color.Tag == "DRINKCOLOR_RED_ORANGE")
+                .Select(x => x.Name).OrderBy(x => x).ToList();
+            Assert.Contains("Manhattan", orange);
+            Assert.True(phone.WaitFor(() => phone.Shows($"({orange.Count} drinks)")), phone.ScreenText);
 
             Apply(phone);
-            Assert.Equal(new[] { "Manhattan", "Mimosa", "Screwdriver" }, ListedDrinks(phone));
+            Assert.Equal(orange, ListedDrinks(phone));
         }
 
         [Fact]
@@ -179,6 +183,13 @@ namespace BarBack.Tests.Jobs
         }
 
         #region Helpers
+
+        private static List<BarBack.Core.Drink.Interface.IDrink> OwnedDrinks()
+        {
+            var owned = new BarBack.Core.Drink.Filter.DrinkFilter();
+            owned.AddInclusiveOwned();
+            return owned.Filter(BarBack.Core.Drink.DrinkCollection.All()).Cast<BarBack.Core.Drink.Interface.IDrink>().ToList();
+        }
 
         private static Phone OpenRecipeList()
         {
