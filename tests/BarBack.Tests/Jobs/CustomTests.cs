@@ -1,0 +1,235 @@
+using System.Linq;
+
+using Android.Widget;
+
+using BarBack.Core.Flyweight;
+using BarBack.Core.Model.UserDefModel;
+using BarBack.Page.Custom.Recipe;
+
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+using Xunit;
+
+namespace BarBack.Tests.Jobs
+{
+    /// <summary>
+    /// Custom packs and custom recipes (J16 to J20): from the Recipe Book's "Custom", as a user would
+    /// </summary>
+    public class CustomTests
+    {
+        #region Jobs
+
+        [Fact]
+        public void CreatesPackAndRecipeAndFindsItInTheRecipeBook()
+        {
+            Phone phone = Phone.Install();
+            CreatePack(phone, "House Drinks");
+            Assert.True(phone.Shows("House Drinks"), phone.ScreenText);
+
+            phone.Tap("Add");
+            FillScrewdriverLike(phone, null);
+            phone.Tap("Validate");
+            Assert.True(phone.Shows("Missing name"), phone.ScreenText);
+            phone.Tap("Save");
+            Assert.True(phone.Shows("Save failed"), phone.ScreenText);
+            phone.Back();
+
+            Type(phone, "Name of the recipe...", "Sunny Vodka");
+            Assert.True(phone.Shows("11/32"), phone.ScreenText);
+            phone.Tap("Validate");
+            Assert.True(phone.Shows("No errors found"), phone.ScreenText);
+            phone.Tap("Preview");
+            Assert.Equal("Sunny Vodka", phone.ShownPage.Title);
+            Assert.True(phone.Shows("Add 2 oz Vodka to the Mixing Glass"), phone.ScreenText);
+            phone.Back();
+            phone.Tap("Save");
+            Assert.Equal("Recipe saved", LastToast);
+            phone.Back();
+            Assert.True(phone.Shows("Sunny Vodka"), phone.ScreenText);
+
+            phone.Restart();
+            OpenDetails(phone, "Sunny Vodka");
+            Assert.True(phone.Shows("House Drinks"), phone.ScreenText);
+            Assert.True(phone.Shows("Add 2 oz Vodka to the Mixing Glass"), phone.ScreenText);
+            Assert.True(phone.Shows("Add 4 oz Orange Juice to the Mixing Glass"), phone.ScreenText);
+            Assert.True(phone.Shows("Shake and strain into the Highball Glass"), phone.ScreenText);
+            Assert.True(phone.Shows("Garnish the Highball Glass with Orange Slice"), phone.ScreenText);
+        }
+
+        [Fact]
+        public void SharesARecipeCodeImportsItAndMovesARecipe()
+        {
+            Phone phone = Phone.Install();
+            CreatePack(phone, "Second");
+            phone.Back();
+            CreatePack(phone, "House Drinks");
+            phone.Tap("Add");
+            FillScrewdriverLike(phone, "Sunny Vodka");
+            phone.Tap("Save");
+            phone.Back();
+            phone.Restart();
+
+            OpenPack(phone, "House Drinks");
+            TapAction(phone, "Sunny Vodka", "ic_swap_dt.png");
+            phone.Tap("Share");
+            Assert.True(phone.Shows("Drink Code Copied"), phone.ScreenText);
+            string code = Clipboard.Text;
+            Assert.False(string.IsNullOrEmpty(code));
+            phone.Back();
+
+            phone.Tap("Add");
+            phone.Tap("Import");
+            Type(phone, "Drink code", code);
+            phone.Tap("APPLY");
+            Assert.Equal("Import successful", LastToast);
+            Assert.Equal("Sunny Vodka", ((Editor)PageText.FindByText("Sunny Vodka")).Text);
+            Assert.True(phone.Shows("Orange Slice"), phone.ScreenText);
+            Assert.Single(FlyweightManager.GetUserDefFlyweight<UserDefDrink>().GetAll());
+            Type(phone, "Sunny Vodka", "Sunny Vodka Too");
+            phone.Tap("Save");
+            Assert.Equal("Recipe saved", LastToast);
+            phone.Back();
+            Assert.True(phone.Shows("Sunny Vodka Too"), phone.ScreenText);
+
+            TapAction(phone, "Sunny Vodka Too", "ic_swap_dt.png");
+            phone.Tap("Transfer");
+            phone.Tap("Second");
+            Assert.Equal("Custom recipe transferred", LastToast);
+            Assert.False(phone.Shows("Sunny Vodka Too"), phone.ScreenText);
+            phone.Back();
+            OpenPack(phone, "Second");
+            Assert.True(phone.Shows("Sunny Vodka Too"), phone.ScreenText);
+            OpenDetails(phone, "Sunny Vodka Too");
+            Assert.True(phone.Shows("Second"), phone.ScreenText);
+            Assert.True(phone.Shows("Garnish the Highball Glass with Orange Slice"), phone.ScreenText);
+        }
+
+        [Fact]
+        public void DeletesARecipeAndAPackAndTheyAreGoneAfterARestart()
+        {
+            Phone phone = Phone.Install();
+            CreatePack(phone, "Doomed");
+            phone.Tap("Add");
+            FillScrewdriverLike(phone, "Doomed Drink");
+            phone.Tap("Save");
+            phone.Back();
+            phone.Back();
+            CreatePack(phone, "House Drinks");
+            phone.Tap("Add");
+            FillScrewdriverLike(phone, "Sunny Vodka");
+            phone.Tap("Save");
+            phone.Back();
+
+            TapAction(phone, "Sunny Vodka", "ic_trash_dt.png");
+            phone.Tap("KEEP");
+            Assert.True(phone.Shows("Sunny Vodka"), phone.ScreenText);
+            TapAction(phone, "Sunny Vodka", "ic_trash_dt.png");
+            phone.Tap("DELETE");
+            Assert.Equal("Drink removed", LastToast);
+            Assert.False(phone.Shows("Sunny Vodka"), phone.ScreenText);
+            phone.Back();
+
+            TapAction(phone, "Doomed", "ic_trash_dt.png");
+            phone.Tap("DELETE");
+            Assert.Equal("Drink pack removed", LastToast);
+            Assert.False(phone.Shows("Doomed"), phone.ScreenText);
+
+            phone.Restart();
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Custom");
+            Assert.False(phone.Shows("Doomed"), phone.ScreenText);
+            Assert.True(phone.Shows("House Drinks"), phone.ScreenText);
+            phone.Back();
+            phone.Tap("Recipes");
+            Assert.True(phone.Shows("Screwdriver"), phone.ScreenText);
+            Assert.False(phone.Shows("Sunny Vodka"), phone.ScreenText);
+            Assert.False(phone.Shows("Doomed Drink"), phone.ScreenText);
+            Assert.Empty(FlyweightManager.GetUserDefFlyweight<UserDefInstruction>().GetAll());
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static string LastToast => Toast.Shown.LastOrDefault()?.Text;
+
+        private static void Type(Phone phone, string shownText, string text)
+        {
+            ((InputView)PageText.FindByText(shownText)).Text = text;
+            phone.Settle(50);
+        }
+
+        /// <summary>From the Recipe Book's "Custom", adds a pack; the app then shows the pack's recipes</summary>
+        private static void CreatePack(Phone phone, string name)
+        {
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Custom");
+            phone.Tap("Add");
+            Type(phone, "Name of the pack...", name);
+            phone.Tap("APPLY");
+        }
+
+        private static void OpenPack(Phone phone, string name)
+        {
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Custom");
+            TapAction(phone, name, "ic_recipe_book_dt.png");
+        }
+
+        private static void OpenDetails(Phone phone, string name)
+        {
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Recipes");
+            phone.Tap(name);
+            phone.Tap("View details");
+        }
+
+        /// <summary>In the editor: vodka and orange juice shaken into a highball glass, with an orange slice</summary>
+        private static void FillScrewdriverLike(Phone phone, string name)
+        {
+            if (name != null)
+            {
+                Type(phone, "Name of the recipe...", name);
+            }
+            Pick(phone, "Temperature", "Cold");
+            Pick(phone, "Color", "Orange");
+            Pick(phone, "Type", "Highball");
+            Pick(phone, "Serving glass", "Highball");
+            phone.Tap("Add liquid");
+            phone.Tap("Vodka");
+            phone.Tap("2 ounces");
+            phone.Tap("Add liquid");
+            phone.Tap("Orange Juice");
+            phone.Tap("4 ounces");
+            Pick(phone, "Transfer", "Shake And Strain");
+            phone.Tap("Add garnish");
+            phone.Tap("Orange Slice");
+        }
+
+        /// <summary>Taps the picker beside a row's label and picks a choice in the selector</summary>
+        private static void Pick(Phone phone, string row, string choice)
+        {
+            Element label = PageText.FindByText(row);
+            PageText.Tap(((Layout<View>)label.Parent).Children[1]);
+            phone.Settle();
+            phone.Tap(choice);
+        }
+
+        /// <summary>Taps an action icon (e.g. ic_trash_dt.png) on the list card that shows this name</summary>
+        private static void TapAction(Phone phone, string name, string icon)
+        {
+            Element label = PageText.FindByText(name);
+            Element card = label;
+            while (card.Parent != null && card.Parent.BindingContext == label.BindingContext)
+            {
+                card = card.Parent;
+            }
+            PageText.Tap(card.Descendants().OfType<Image>().First(x => x.Source is FileImageSource file && file.File == icon));
+            phone.Settle();
+        }
+
+        #endregion
+    }
+}
