@@ -59,6 +59,32 @@ namespace BarBack.Tests.Jobs
         }
 
         [Fact]
+        public void EditsASavedRecipe()
+        {
+            Phone phone = Phone.Install();
+            CreatePack(phone, "House Drinks");
+            phone.Tap("Add");
+            FillScrewdriverLike(phone, "Sunny Vodka");
+            phone.Tap("Save");
+            phone.Back();
+
+            TapAction(phone, "Sunny Vodka", "ic_pencil");
+            Assert.Equal("Edit Custom Recipe", phone.ShownPage.Title);
+            Assert.True(phone.Shows("Orange Juice"), phone.ScreenText);
+            TapAction(phone, "Orange Slice", "ic_trash");
+            Assert.False(phone.Shows("Orange Slice"), phone.ScreenText);
+            phone.Tap("Save");
+            Assert.Equal("Recipe saved", LastToast);
+            Assert.True(phone.Shows("Toolbar: [Validate] [Preview] [Save]"), phone.ScreenText);
+            phone.Back();
+
+            OpenDetails(phone, "Sunny Vodka");
+            Assert.True(phone.Shows("Shake and strain into the Highball Glass"), phone.ScreenText);
+            Assert.False(phone.Shows("Orange Slice"), phone.ScreenText);
+            Assert.Equal(3, FlyweightManager.GetUserDefFlyweight<UserDefInstruction>().GetAll().Count);
+        }
+
+        [Fact]
         public void SharesARecipeCodeImportsItAndMovesARecipe()
         {
             Phone phone = Phone.Install();
@@ -72,7 +98,7 @@ namespace BarBack.Tests.Jobs
             phone.Restart();
 
             OpenPack(phone, "House Drinks");
-            TapAction(phone, "Sunny Vodka", "ic_swap_dt.png");
+            TapAction(phone, "Sunny Vodka", "ic_swap");
             phone.Tap("Share");
             Assert.True(phone.Shows("Drink Code Copied"), phone.ScreenText);
             string code = Clipboard.Text;
@@ -93,7 +119,7 @@ namespace BarBack.Tests.Jobs
             phone.Back();
             Assert.True(phone.Shows("Sunny Vodka Too"), phone.ScreenText);
 
-            TapAction(phone, "Sunny Vodka Too", "ic_swap_dt.png");
+            TapAction(phone, "Sunny Vodka Too", "ic_swap");
             phone.Tap("Transfer");
             phone.Tap("Second");
             Assert.Equal("Custom recipe transferred", LastToast);
@@ -122,16 +148,16 @@ namespace BarBack.Tests.Jobs
             phone.Tap("Save");
             phone.Back();
 
-            TapAction(phone, "Sunny Vodka", "ic_trash_dt.png");
+            TapAction(phone, "Sunny Vodka", "ic_trash");
             phone.Tap("KEEP");
             Assert.True(phone.Shows("Sunny Vodka"), phone.ScreenText);
-            TapAction(phone, "Sunny Vodka", "ic_trash_dt.png");
+            TapAction(phone, "Sunny Vodka", "ic_trash");
             phone.Tap("DELETE");
             Assert.Equal("Drink removed", LastToast);
             Assert.False(phone.Shows("Sunny Vodka"), phone.ScreenText);
             phone.Back();
 
-            TapAction(phone, "Doomed", "ic_trash_dt.png");
+            TapAction(phone, "Doomed", "ic_trash");
             phone.Tap("DELETE");
             Assert.Equal("Drink pack removed", LastToast);
             Assert.False(phone.Shows("Doomed"), phone.ScreenText);
@@ -175,7 +201,7 @@ namespace BarBack.Tests.Jobs
         {
             phone.OpenMenu("Recipe Book");
             phone.Tap("Custom");
-            TapAction(phone, name, "ic_recipe_book_dt.png");
+            TapAction(phone, name, "ic_recipe_book");
         }
 
         private static void OpenDetails(Phone phone, string name)
@@ -217,17 +243,20 @@ namespace BarBack.Tests.Jobs
             phone.Tap(choice);
         }
 
-        /// <summary>Taps an action icon (e.g. ic_trash_dt.png) on the list card that shows this name</summary>
-        private static void TapAction(Phone phone, string name, string icon)
+        /// <summary>Taps an action icon (e.g. ic_trash) on the card or row that shows this text</summary>
+        private static void TapAction(Phone phone, string text, string icon)
         {
-            Element label = PageText.FindByText(name);
-            Element card = label;
-            while (card.Parent != null && card.Parent.BindingContext == label.BindingContext)
+            for (Element element = PageText.FindByText(text); element != null; element = element.Parent)
             {
-                card = card.Parent;
+                Image image = element.Descendants().OfType<Image>().FirstOrDefault(x => x.Source is FileImageSource file && file.File.StartsWith(icon));
+                if (image != null)
+                {
+                    PageText.Tap(image);
+                    phone.Settle();
+                    return;
+                }
             }
-            PageText.Tap(card.Descendants().OfType<Image>().First(x => x.Source is FileImageSource file && file.File == icon));
-            phone.Settle();
+            throw new System.InvalidOperationException($"No {icon} beside \"{text}\":\n{phone.ScreenText}");
         }
 
         #endregion

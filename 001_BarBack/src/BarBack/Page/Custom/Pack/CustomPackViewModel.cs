@@ -5,6 +5,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 using BarBack.Common.ViewModel;
+using BarBack.Core.Context.UserDefContext;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Flyweight.Definition;
 using BarBack.Core.Model.UserDefModel;
@@ -121,9 +122,11 @@ namespace BarBack.Page.Custom.Pack
                 }
 
                 userDefDrinkFlyweight.Remove( recipe );
+                FlyweightManager.GetContextFlyweight<UserDefDrinkContext, UserDefDrink>().Decache( recipe.ID );
             }
 
             FlyweightManager.GetUserDefFlyweight<UserDefDrinkPack>().Remove( Model );
+            FlyweightManager.GetContextFlyweight<UserDefDrinkPackContext, UserDefDrinkPack>().Decache( Model.ID );
 
             if ( PacksPage != null )
             {

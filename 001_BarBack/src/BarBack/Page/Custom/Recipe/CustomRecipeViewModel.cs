@@ -96,6 +96,7 @@ namespace BarBack.Page.Custom.Recipe
             }
             
             FlyweightManager.GetUserDefFlyweight<UserDefDrink>().Remove(Model);
+            FlyweightManager.GetContextFlyweight<UserDefDrinkContext, UserDefDrink>().Decache(Model.ID);
             
             if (RecipesPage != null) RecipesPage.Reload();
             

@@ -395,7 +395,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
             //Remove import button
             if (ToolbarItems.Count > 0)
             {
-                ToolbarItems.Remove(ToolbarItems[0]);
+                ToolbarItems.Remove(ImportToolbarItem);
             }
 
             if (!res)
