@@ -2,6 +2,8 @@ using System.Linq;
 
 using Android.Widget;
 
+using BarBack.Core.Drink;
+using BarBack.Core.Drink.Interface;
 using BarBack.Core.Flyweight;
 using BarBack.Core.Model.UserDefModel;
 using BarBack.Page.Custom.Recipe;
@@ -177,7 +179,88 @@ namespace BarBack.Tests.Jobs
 
         #endregion
 
+        #region Rules
+
+        [Fact]
+        public void RefusesAPackOverTenAndARecipeOrAMoveIntoAFullPack()
+        {
+            Phone phone = Phone.Install();
+            for (int i = 1; i <= CustomPacksListPageMax; i++)
+            {
+                Commit(new UserDefDrinkPack { Name = $"Pack {i}", Timestamp = System.DateTime.Now.AddMinutes(-i) });
+            }
+            int fullPackID = FlyweightManager.GetUserDefFlyweight<UserDefDrinkPack>().GetAll().First(x => x.Name == "Pack 1").ID;
+            for (int i = 1; i <= CustomRecipeListPage.MAX_RECIPES; i++)
+            {
+                SaveScrewdriverCopy($"Drink {i}", fullPackID);
+            }
+            int otherPackID = FlyweightManager.GetUserDefFlyweight<UserDefDrinkPack>().GetAll().First(x => x.Name == "Pack 2").ID;
+            SaveScrewdriverCopy("Mover", otherPackID);
+
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Custom");
+            phone.Tap("Add");
+            Assert.Equal("Maximum custom packs (10) reached", LastToast);
+            Assert.False(phone.Shows("=== popup ==="), phone.ScreenText);
+
+            TapAction(phone, "Pack 1", "ic_recipe_book");
+            phone.Tap("Add");
+            Assert.Equal("Maximum custom recipes for pack (20) reached", LastToast);
+            Assert.Equal("Custom Recipes", phone.ShownPage.Title);
+            phone.Back();
+
+            TapAction(phone, "Pack 2", "ic_recipe_book");
+            TapAction(phone, "Mover", "ic_swap");
+            phone.Tap("Transfer");
+            phone.Tap("Pack 1");
+            Assert.Equal("Unable to transfer. Maximum custom recipes for pack (20) reached", LastToast);
+            Assert.True(phone.Shows("Mover"), phone.ScreenText);
+            Assert.Equal(otherPackID, FlyweightManager.GetUserDefFlyweight<UserDefDrink>().GetAll().Single(x => x.Name == "Mover").DrinkPackID);
+        }
+
+        [Fact]
+        public void RefusesACodeItCannotDecode()
+        {
+            Phone phone = Phone.Install();
+            CreatePack(phone, "House Drinks");
+            phone.Tap("Add");
+
+            phone.Tap("Import");
+            Type(phone, "Drink code", "%%%");
+            phone.Tap("APPLY");
+            Assert.Equal("Import failed: Code was invalid", LastToast);
+
+            phone.Tap("Import");
+            Type(phone, "Drink code", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("1|a||1|1|1")));
+            phone.Tap("APPLY");
+            Assert.Equal("Import failed: Invalid code. Ensure BarBack is up to date on both devices and try again.", LastToast);
+            Assert.True(phone.Shows("<editor: (Name of the recipe...)>"), phone.ScreenText);
+            Assert.False(phone.Shows("=== popup ==="), phone.ScreenText);
+        }
+
+        #endregion
+
         #region Helpers
+
+        private static int CustomPacksListPageMax => BarBack.Page.Custom.Pack.CustomPacksListPage.MAX_PACKS;
+
+        /// <summary>Saves a copy of the Screwdriver as a custom recipe, as an import followed by Save does</summary>
+        private static void SaveScrewdriverCopy(string name, int packID)
+        {
+            IDrink screwdriver = DrinkCollection.All().Cast<IDrink>().First(x => x.Name == "Screwdriver");
+            Assert.True(DrinkDecoder.TryConvertFromCode(DrinkDecoder.ToCode(screwdriver), out UserDefDrink drink, out var instructions, out _));
+            drink.Name = name;
+            drink.DrinkPackID = packID;
+            Assert.True(drink.CommitWithInstructions(instructions));
+        }
+
+        /// <summary>Writes a custom pack through its flyweight, as the pack editor does</summary>
+        private static void Commit<T>(T record) where T : BarBack.Core.Model.UserDefModel.IUserDefModel, new()
+        {
+            object flyweight = FlyweightManager.GetUserDefFlyweight<T>();
+            System.Reflection.MethodInfo commit = flyweight.GetType().GetMethod("Commit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.True((bool)commit.Invoke(flyweight, new object[] { record }));
+        }
 
         private static string LastToast => Toast.Shown.LastOrDefault()?.Text;
 
