@@ -42,6 +42,7 @@ namespace BarBack.Tests.Jobs
             Assert.True(phone.Shows("11/32"), phone.ScreenText);
             phone.Tap("Validate");
             Assert.True(phone.Shows("No errors found"), phone.ScreenText);
+            Assert.True(phone.Shows("Temperature is set to cold, but no ice is added to the glass or used in the mixer"), phone.ScreenText);
             phone.Tap("Preview");
             Assert.Equal("Sunny Vodka", phone.ShownPage.Title);
             Assert.True(phone.Shows("Add 2 oz Vodka to the Mixing Glass"), phone.ScreenText);
