@@ -70,21 +70,31 @@ namespace BarBack.Tests.Jobs
             FillScrewdriverLike(phone, "Sunny Vodka");
             phone.Tap("Save");
             phone.Back();
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Recipes");
+            phone.Tap("Sunny Vodka");
+            Assert.True(phone.Shows("Citrusy"), phone.ScreenText);
+            phone.Back();
 
+            OpenPack(phone, "House Drinks");
             TapAction(phone, "Sunny Vodka", "ic_pencil");
             Assert.Equal("Edit Custom Recipe", phone.ShownPage.Title);
-            Assert.True(phone.Shows("Orange Juice"), phone.ScreenText);
+            TapAction(phone, "Orange Juice", "ic_trash");
             TapAction(phone, "Orange Slice", "ic_trash");
-            Assert.False(phone.Shows("Orange Slice"), phone.ScreenText);
+            Assert.False(phone.Shows("Orange Juice") || phone.Shows("Orange Slice"), phone.ScreenText);
             phone.Tap("Save");
             Assert.Equal("Recipe saved", LastToast);
             Assert.True(phone.Shows("Toolbar: [Validate] [Preview] [Save]"), phone.ScreenText);
             phone.Back();
 
-            OpenDetails(phone, "Sunny Vodka");
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Recipes");
+            phone.Tap("Sunny Vodka");
+            Assert.False(phone.Shows("Citrusy"), phone.ScreenText);
+            phone.Tap("View details");
             Assert.True(phone.Shows("Shake and strain into the Highball Glass"), phone.ScreenText);
-            Assert.False(phone.Shows("Orange Slice"), phone.ScreenText);
-            Assert.Equal(3, FlyweightManager.GetUserDefFlyweight<UserDefInstruction>().GetAll().Count);
+            Assert.False(phone.Shows("Orange Juice") || phone.Shows("Orange Slice"), phone.ScreenText);
+            Assert.Equal(2, FlyweightManager.GetUserDefFlyweight<UserDefInstruction>().GetAll().Count);
         }
 
         [Fact]

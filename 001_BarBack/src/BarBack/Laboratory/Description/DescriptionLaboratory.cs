@@ -2,6 +2,7 @@ using BarBack.Core.Drink.Interface;
 using BarBack.Core.Score;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace BarBack.Laboratory.Description
 {
@@ -87,7 +88,10 @@ namespace BarBack.Laboratory.Description
         }
 
         private static readonly object m_DrinksCacheLock = new object();
-        private static Dictionary<string, List<ScoredDescription>> m_DrinksCache = new Dictionary<string, List<ScoredDescription>>();
+        /// <summary>
+        /// Flavors by drink context: a saved custom recipe or an editor's draft is a new context, and is worked out anew
+        /// </summary>
+        private static ConditionalWeakTable<IDrink, List<ScoredDescription>> m_DrinksCache = new ConditionalWeakTable<IDrink, List<ScoredDescription>>();
 
         #endregion
 
@@ -133,7 +137,7 @@ namespace BarBack.Laboratory.Description
 
             lock (m_DrinksCacheLock)
             {
-                if (m_DrinksCache.TryGetValue(drink.ContextKey, out List<ScoredDescription> cached))
+                if (m_DrinksCache.TryGetValue(drink, out List<ScoredDescription> cached))
                 {
                     return new List<ScoredDescription>(cached);
                 }
@@ -148,7 +152,7 @@ namespace BarBack.Laboratory.Description
 
             lock (m_DrinksCacheLock)
             {
-                m_DrinksCache[drink.ContextKey] = result;
+                m_DrinksCache.AddOrUpdate(drink, result);
             }
             return new List<ScoredDescription>(result);
         }
