@@ -27,8 +27,18 @@ namespace BarBack.Tests.Jobs
         public void CreatesPackAndRecipeAndFindsItInTheRecipeBook()
         {
             Phone phone = Phone.Install();
-            CreatePack(phone, "House Drinks");
+            phone.OpenMenu("Recipe Book");
+            phone.Tap("Custom");
+            phone.Tap("Add");
+            Type(phone, "Short blurb...", "Made at home");
+            Assert.True(phone.Shows("12/32"), phone.ScreenText);
+            phone.Tap("APPLY");
+            Assert.Equal("Name is required", LastToast);
+            Type(phone, "Name of the pack...", "House Drinks");
+            phone.Tap("APPLY");
+            Assert.Equal("Custom Recipes", phone.ShownPage.Title);
             Assert.True(phone.Shows("House Drinks"), phone.ScreenText);
+            Assert.True(phone.Shows("Made at home"), phone.ScreenText);
 
             phone.Tap("Add");
             FillScrewdriverLike(phone, null);
