@@ -1,5 +1,6 @@
 using BarBack.Core.Drink.Interface;
 using BarBack.Core.Score;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -144,11 +145,17 @@ namespace BarBack.Laboratory.Description
             }
 
             ScoreSet scores = drink.ScoreSet;
-            List<ScoredDescription> result = GetDescriptions<ScoredDescription>(DescriptionType.Flavor, DescriptionPurpose.Drink)
+            List<ScoredDescription> flavors = GetDescriptions<ScoredDescription>(DescriptionType.Flavor, DescriptionPurpose.Drink);
+            List<ScoredDescription> result = flavors
                 .Where(x => IsDescribing(x, scores))
                 .OrderByDescending(x => GetStrength(x, scores))
                 .Take(DISPLAY_FLAVOR_DESCRIPTIONS_MAX)
                 .ToList();
+            if (result.Count == 0 && scores != null)
+            {
+                // a drink always tastes of something: the flavor its scores come nearest to describes it
+                result = flavors.OrderBy(x => GetMisfit(x, scores)).Take(1).ToList();
+            }
 
             lock (m_DrinksCacheLock)
             {
@@ -206,6 +213,24 @@ namespace BarBack.Laboratory.Description
         /// <summary>
         /// How far the scores reach into the description's ranges, for ordering
         /// </summary>
+        /// <summary>
+        /// How far the scores lie outside the description's ranges
+        /// </summary>
+        private static float GetMisfit(ScoredDescription description, ScoreSet scores)
+        {
+            float misfit = 0f;
+            foreach (string tag in ScoreSet.Tags)
+            {
+                ScoreRange range = description.ScoreSetWithRange.GetRange(tag);
+                if (range != null)
+                {
+                    float score = scores.GetScore(tag) ?? 0f;
+                    misfit += Math.Max(0f, Math.Max(range.LowerBound - score, score - range.UpperBound));
+                }
+            }
+            return misfit;
+        }
+
         private static float GetStrength(ScoredDescription description, ScoreSet scores)
         {
             float strength = 0f;
