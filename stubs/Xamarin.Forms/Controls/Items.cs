@@ -45,19 +45,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public class ScrollToRequestEventArgs : EventArgs
-    {
-        public int Index { get; }
-        public object Item { get; }
-        public ScrollToPosition Position { get; }
-
-        public ScrollToRequestEventArgs(int index, object item, ScrollToPosition position)
-        {
-            Index = index;
-            Item = item;
-            Position = position;
-        }
-    }
 
     /// <summary>The base of CollectionView: ItemsSource and ItemTemplate make the item views (each item as BindingContext).</summary>
     public abstract class ItemsView : View
@@ -90,18 +77,14 @@ namespace Xamarin.Forms
         /// <summary>The index of the item last scrolled to (nothing is laid out).</summary>
         public int ScrolledToIndex { get; private set; } = -1;
 
-        public event EventHandler<ScrollToRequestEventArgs> ScrollToRequested;
-
         public void ScrollTo(int index, int groupIndex = -1, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
         {
             ScrolledToIndex = index;
-            ScrollToRequested?.Invoke(this, new ScrollToRequestEventArgs(index, null, position));
         }
 
         public void ScrollTo(object item, object group = null, ScrollToPosition position = ScrollToPosition.MakeVisible, bool animate = true)
         {
             ScrolledToIndex = ItemsSource?.Cast<object>().ToList().IndexOf(item) ?? -1;
-            ScrollToRequested?.Invoke(this, new ScrollToRequestEventArgs(ScrolledToIndex, item, position));
         }
     }
 

@@ -12,10 +12,6 @@ namespace BarBack.Droid.Platform
     {
         private static Activity Activity { get; set; }
 
-        public AndroidMessageHelper()
-        {
-        }
-
         public static void Init(Activity activity)
         {
             Activity = activity;
