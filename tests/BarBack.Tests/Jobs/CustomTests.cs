@@ -89,6 +89,11 @@ namespace BarBack.Tests.Jobs
             OpenPack(phone, "House Drinks");
             TapAction(phone, "Sunny Vodka", "ic_pencil");
             Assert.Equal("Edit Custom Recipe", phone.ShownPage.Title);
+            phone.Tap("2 ounces");
+            phone.Tap("1 1/2 ounces");
+            phone.Tap("Orange Slice");
+            Assert.True(phone.Shows("Orange Peel") && !phone.Shows("White Rum"), phone.ScreenText);
+            phone.Back();
             TapAction(phone, "Orange Juice", "ic_trash");
             TapAction(phone, "Orange Slice", "ic_trash");
             Assert.False(phone.Shows("Orange Juice") || phone.Shows("Orange Slice"), phone.ScreenText);
@@ -102,6 +107,7 @@ namespace BarBack.Tests.Jobs
             phone.Tap("Sunny Vodka");
             Assert.False(phone.Shows("Citrusy"), phone.ScreenText);
             phone.Tap("View details");
+            Assert.True(phone.Shows("Add 1 1/2 oz Vodka to the Mixing Glass"), phone.ScreenText);
             Assert.True(phone.Shows("Shake and strain into the Highball Glass"), phone.ScreenText);
             Assert.False(phone.Shows("Orange Juice") || phone.Shows("Orange Slice"), phone.ScreenText);
             Assert.Equal(2, FlyweightManager.GetUserDefFlyweight<UserDefInstruction>().GetAll().Count);
@@ -116,6 +122,7 @@ namespace BarBack.Tests.Jobs
             CreatePack(phone, "House Drinks");
             phone.Tap("Add");
             FillScrewdriverLike(phone, "Sunny Vodka");
+            ((Switch)((Layout<View>)PageText.FindByText("Fill with ice").Parent).Children[1]).IsToggled = true;
             phone.Tap("Save");
             phone.Back();
             phone.Restart();
@@ -135,6 +142,7 @@ namespace BarBack.Tests.Jobs
             Assert.Equal("Import successful", LastToast);
             Assert.Equal("Sunny Vodka", ((Editor)PageText.FindByText("Sunny Vodka")).Text);
             Assert.True(phone.Shows("Orange Slice"), phone.ScreenText);
+            Assert.True(phone.Shows("Fill with ice [on]"), phone.ScreenText);
             Assert.Single(FlyweightManager.GetUserDefFlyweight<UserDefDrink>().GetAll());
             Type(phone, "Sunny Vodka", "Sunny Vodka Too");
             phone.Tap("Save");

@@ -177,6 +177,9 @@ namespace BarBack.Page.Custom.Recipe.Editor
 
         public override void Refresh()
         {
+            OnPropertyChanged(nameof(SetupFillWithIce));
+            OnPropertyChanged(nameof(MixAddIce));
+            OnPropertyChanged(nameof(IsBlended));
             OnPropertyChanged(nameof(HasSetupMuddleItems));
             OnPropertyChanged(nameof(HasMixMuddleItems));
             OnPropertyChanged(nameof(HasMixLiquidItems));

@@ -233,7 +233,7 @@ namespace BarBack.Page.Custom.Recipe.Editor
                 if (activity.Tag.Equals(BarBackActivity.TAG_GARNISH))
                 {
                     // COMPLETE: GARNISH
-                    var entry = CreateLiquidEntry(PageViewModel.CompleteGarnishItems);
+                    var entry = CreateGarnishEntry(PageViewModel.CompleteGarnishItems);
 
                     entry.SelectedIngredient.SelectorItem = GarnishSelectorItems
                         .Where(x => x.ID == ingredient.ID)

@@ -149,6 +149,8 @@ namespace BarBack.Page.Custom.Recipe.Editor
         /// </summary>
         protected virtual async Task<bool> SelectQuantity()
         {
+            QuantitySelectorItemsForIngredient = GetSelectableQuantitiesForIngredient(SelectedIngredient);
+
             if (SelectedIngredient?.SelectorItem == null || QuantitySelectorItemsForIngredient == null ||
                 QuantitySelectorItemsForIngredient.Count <= 1)
             {
