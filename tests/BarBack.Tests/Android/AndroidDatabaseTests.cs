@@ -22,7 +22,9 @@ namespace BarBack.Tests.Android
 
             DrinkCollection drinks = DrinkCollection.All();
 
-            Assert.Equal(40, drinks.Count);
+            var main = new AndroidDatabaseHelper(new Activity()).CreateConnection("db_recipes_main", "db");
+            Assert.Equal(main.ExecuteScalar<int>("SELECT COUNT(*) FROM tbl_Drink"), drinks.Count);
+            main.Close();
             IDrink margarita = drinks.Cast<IDrink>().Single(x => x.Name == "Margarita");
             Assert.Equal("m6", margarita.ContextKey);
             Assert.Equal(7, margarita.Instructions.Count);

@@ -93,9 +93,9 @@ namespace BarBack.Tests.Jobs
             inventorySwitch.IsToggled = false;
             phone.OpenMenu("Home");
 
-            // the inventory switch is off; the pack reminder wants 3 highlighted packs and the seed has 2
+            // the inventory switch is off; the pack reminder wants 3 highlighted packs and the seed has 4 to get
             Assert.False(phone.Shows("Refresh the inventory"), phone.ScreenText);
-            Assert.False(phone.Shows("Add drinks to the recipe book"), phone.ScreenText);
+            Assert.True(phone.Shows("Add drinks to the recipe book"), phone.ScreenText);
             Assert.True(phone.Shows("Find your next favorite cocktail"), phone.ScreenText);
 
             phone.Tap("Chat with the BarBack");

@@ -55,6 +55,12 @@ namespace BarBack.Tests.Jobs
         public void PaidPackStaysUnownedWhenTheStoreCompletesNoPurchase()
         {
             Phone phone = Phone.Install();
+            OpenStoreTab(phone, "Expansion");
+            phone.Tap("Tiki Time");
+            PageTap(phone, "GET PACK");
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0), phone.ScreenText);
+            Assert.True(phone.Shows("Tiki Time"), phone.ScreenText);
+
             OpenStoreTab(phone, "Premium");
             phone.Tap("Pop Culture");
             PageTap(phone, "GET PACK");

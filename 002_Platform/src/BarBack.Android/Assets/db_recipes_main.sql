@@ -312,7 +312,9 @@ INSERT INTO tbl_DrinkPack VALUES
     (1, 'Classics', 'CLASSICS_1', '2019-01-01 00:00:00', 'The drinks every bar should know how to make.', 'Twenty-three timeless recipes', 2, 0),
     (2, 'Happy Hour', 'HAPPY_HOUR_1', '2019-06-01 00:00:00', 'Easy crowd-pleasers, from shots to frozen favorites.', 'Eleven party recipes', 2, 0),
     (11, 'Pop Culture', 'POP_CULTURE', '2020-06-01 00:00:00', 'Drinks made famous by the movies.', 'Shaken, not stirred', 0, 1),
-    (12, 'Holiday Cheer', 'HOLIDAY_CHEER', '2020-11-15 00:00:00', 'Warm drinks and bubbles for the holidays.', 'A free gift from the BarBack', 2, 1);
+    (12, 'Holiday Cheer', 'HOLIDAY_CHEER', '2020-11-15 00:00:00', 'Warm drinks and bubbles for the holidays.', 'A free gift from the BarBack', 2, 1),
+    (13, 'Tiki Time', 'TIKI_1', '2021-03-01 00:00:00', 'Rum, fruit and a little island magic.', 'Two tropical recipes', 1, 1),
+    (14, 'Brunch Club', 'BRUNCH_1', '2021-05-01 00:00:00', 'Bright, easy drinks for a slow weekend morning.', 'Two brunch recipes', 0, 1);
 
 INSERT INTO tbl_DrinkPackRelevanceDate VALUES
     (1, 'RELEVANCE_POP_CULTURE_SUMMER', 11, 6, 1, 8, 31),
@@ -366,7 +368,13 @@ INSERT INTO tbl_Drink VALUES
     -- pack 12: Holiday Cheer (free)
     (30, 'Hot Toddy', NULL, '2020-11-15 00:00:00', 1, 12, 4, 9),
     (31, 'Irish Coffee', NULL, '2020-11-15 00:00:00', 9, 12, 4, 12),
-    (32, 'Kir Royale', NULL, '2020-11-15 00:00:00', 1, 12, 2, 8);
+    (32, 'Kir Royale', NULL, '2020-11-15 00:00:00', 1, 12, 2, 8),
+    -- pack 13: Tiki Time (expansion)
+    (41, 'Mai Tai', NULL, '2021-03-01 00:00:00', 3, 13, 1, 4),
+    (42, 'Painkiller', NULL, '2021-03-01 00:00:00', 8, 13, 1, 5),
+    -- pack 14: Brunch Club (paid)
+    (43, 'Madras', NULL, '2021-05-01 00:00:00', 2, 14, 1, 2),
+    (44, 'Champagne Cocktail', NULL, '2021-05-01 00:00:00', 1, 14, 2, 5);
 
 -- ---------------------------------------------------------------- instructions
 -- written by tag (glass, activity, quantity, ingredient without their prefixes) and resolved to ids below;
@@ -625,7 +633,36 @@ INSERT INTO recipe VALUES
     (40, 2, 'HIGHBALL', 'ADD', '2_OUNCES', 'GIN'),
     (40, 3, 'HIGHBALL', 'ADD', '1/2_OUNCE', 'LIME_JUICE'),
     (40, 4, 'HIGHBALL', 'FILL', 'FILL', 'CLUB_SODA'),
-    (40, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LIME_WEDGE');
+    (40, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LIME_WEDGE'),
+
+    (41, 1, 'MIXING_TIN', 'ADD', 'MIXING_ICE', 'ICE'),
+    (41, 2, 'MIXING_TIN', 'ADD', '1_OUNCE', 'LIGHT_RUM'),
+    (41, 3, 'MIXING_TIN', 'ADD', '1/2_OUNCE', 'TRIPLE_SEC'),
+    (41, 4, 'MIXING_TIN', 'ADD', '1/2_OUNCE', 'AMARETTO'),
+    (41, 5, 'MIXING_TIN', 'ADD', '3/4_OUNCE', 'LIME_JUICE'),
+    (41, 6, 'ROCKS', 'FILL', 'FILL_ICE', 'ICE'),
+    (41, 7, 'ROCKS', 'SHAKE_AND_STRAIN', 'INTO', 'GLASS'),
+    (41, 8, 'ROCKS', 'SPOON_FLOAT_LIGHT', '1_OUNCE', 'DARK_RUM'),
+    (41, 9, 'ROCKS', 'GARNISH', 'GARNISH', 'MINT_LEAVES'),
+
+    (42, 1, 'MIXING_TIN', 'ADD', 'MIXING_ICE', 'ICE'),
+    (42, 2, 'MIXING_TIN', 'ADD', '2_OUNCES', 'DARK_RUM'),
+    (42, 3, 'MIXING_TIN', 'ADD', '4_OUNCES', 'PINEAPPLE_JUICE'),
+    (42, 4, 'MIXING_TIN', 'ADD', '1_OUNCE', 'ORANGE_JUICE'),
+    (42, 5, 'MIXING_TIN', 'ADD', '1_OUNCE', 'COCONUT_CREAM'),
+    (42, 6, 'HURRICANE', 'SHAKE_AND_POUR', 'INTO', 'GLASS'),
+    (42, 7, 'HURRICANE', 'GARNISH', 'GARNISH', 'PINEAPPLE_SLICE'),
+
+    (43, 1, 'HIGHBALL', 'FILL', 'FILL_ICE', 'ICE'),
+    (43, 2, 'HIGHBALL', 'ADD', '1_1/2_OUNCES', 'VODKA'),
+    (43, 3, 'HIGHBALL', 'ADD', '3_OUNCES', 'CRANBERRY_JUICE'),
+    (43, 4, 'HIGHBALL', 'FILL', 'FILL', 'ORANGE_JUICE'),
+    (43, 5, 'HIGHBALL', 'GARNISH', 'GARNISH', 'LIME_WEDGE'),
+
+    (44, 1, 'CHAMPAGNE_FLUTE', 'ADD', 'TEASPOON', 'SUGAR'),
+    (44, 2, 'CHAMPAGNE_FLUTE', 'ADD', 'DASH', 'BITTERS'),
+    (44, 3, 'CHAMPAGNE_FLUTE', 'FILL', 'FILL', 'CHAMPAGNE'),
+    (44, 4, 'CHAMPAGNE_FLUTE', 'GARNISH', 'GARNISH', 'LEMON_TWIST');
 
 INSERT INTO tbl_InstructionCreate (inc_drink_id_fkey, inc_glass_id_fkey, inc_activity_id_fkey, inc_quantity_id_fkey,
     inc_ingredient_id_fkey, inc_order)

@@ -211,9 +211,6 @@ namespace BarBack.Laboratory.Description
         }
 
         /// <summary>
-        /// How far the scores reach into the description's ranges, for ordering
-        /// </summary>
-        /// <summary>
         /// How far the scores lie outside the description's ranges
         /// </summary>
         private static float GetMisfit(ScoredDescription description, ScoreSet scores)
@@ -231,6 +228,9 @@ namespace BarBack.Laboratory.Description
             return misfit;
         }
 
+        /// <summary>
+        /// How far the scores reach into the description's ranges, for ordering
+        /// </summary>
         private static float GetStrength(ScoredDescription description, ScoreSet scores)
         {
             float strength = 0f;
