@@ -48,7 +48,7 @@ namespace BarBack.Page.Custom.Recipe
             }
 
             PopupImportResultHasValue = true;
-            PopupImportResult.SetResult(new Tuple<UserDefDrink, List<UserDefInstruction>>(drink, instructions));
+            PopupImportResult.TrySetResult(new Tuple<UserDefDrink, List<UserDefInstruction>>(drink, instructions));
             OnClose(sender, e);
         }
 
