@@ -134,7 +134,10 @@ namespace BarBack.Core.Model.UserDefModel
                 {
                     ret.Add(DB_COLUMN_NAME_SUB_DESC, Subdescription);
                 }
-                ret.Add(DB_COLUMN_NAME_TIMESTAMP, Timestamp);
+                if (Timestamp != default(DateTime))
+                {
+                    ret.Add(DB_COLUMN_NAME_TIMESTAMP, Timestamp);
+                }
                 return ret;
             }
         }
