@@ -31,7 +31,7 @@ namespace BarBack.Laboratory.Recommend
             Filter = new DrinkFilter(filter);
         }
 
-        public RecommendRequest(RecommendRequest request) : this(request?.Flavor, request?.Filter) { }
+        public RecommendRequest(RecommendRequest request) : this() { Add(request); }
 
         public void Add(RecommendRequest request)
         {
