@@ -80,7 +80,7 @@ namespace BarBack.Core.Model.BarBackModel
             get
             {
                 return (
-                    (Proof != null)
+                    (m_Proof != null)
                     || (ScoreSweet != null)
                     || (ScoreBitter != null)
                     || (ScoreTart != null)
