@@ -19,6 +19,7 @@ namespace BarBack.Core.Model.BarBackRelation
             ID = -1;
             SourceBarBackModelID = -1;
             TargetBarBackModelID = -1;
+            Priority = -1;
         }
 
         #region ---------- Interface: IWithID ------------------    
