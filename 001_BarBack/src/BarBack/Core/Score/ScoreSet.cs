@@ -182,7 +182,12 @@ namespace BarBack.Core.Score
 
         public override int GetHashCode()
         {
-            return Scores.GetHashCode();
+            int hash = 0;
+            foreach (string tag in Scores.Keys)
+            {
+                hash ^= tag.GetHashCode();
+            }
+            return hash;
         }
 
         public void Add(ScoreSet s)
