@@ -89,6 +89,11 @@ namespace BarBack.Page.Custom.Recipe.Editor
             var iceIngredient = IngredientFlyweight.GetByTag(BarBackIngredient.TAG_ICE);
             var mixingGlass = GlassFlyweight.GetByTag(BarBackGlass.TAG_MIXING_GLASS);
 
+            if (instructions == null)
+            {
+                return;
+            }
+
             foreach (var instr in instructions)
             {
                 var activity = instr.Activity;
