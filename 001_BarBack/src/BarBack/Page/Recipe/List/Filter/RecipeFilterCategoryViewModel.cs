@@ -88,7 +88,7 @@ namespace BarBack.Page.Recipe.List.Filter
 
         private void CountCategorySelections()
         {
-            if (Items.Count == 0 || HighlightedItems.Count == 0)
+            if (Items.Count == 0)
                 return;
 
             CategorySelections = Items.Where(item =>
