@@ -2,6 +2,7 @@ using BarBack.Utility;
 using SQLite;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SQLitePCL;
 
 namespace BarBack.Storage.Database.Query
@@ -233,7 +234,7 @@ namespace BarBack.Storage.Database.Query
                             }
                             else
                             {
-                                currRow[i] = Single.Parse(val);
+                                currRow[i] = Single.Parse(val, CultureInfo.InvariantCulture);
                             }
                             break;
                         case SQLite3.ColType.Blob:
