@@ -122,13 +122,15 @@ namespace BarBack.Storage.Database.Update
                         var result = adapter.ExecuteQuery(query);
                         if (!result.IsSuccessful)
                         {
-                            break;
+                            return;
                         }
                     }
+                    PreferenceManager.SetLastDatabaseVersion(info.Source, updateScript.Version);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    System.Diagnostics.Debug.WriteLine(ex);
+                    return;
                 }
             }
 
