@@ -56,6 +56,11 @@ namespace BarBack.Core.Flyweight.Definition
                     }
 
                     CacheObjects(relations);
+
+                    if (dqr.IsSuccessful)
+                    {
+                        SourceIDCache[id] = relations;
+                    }
                 }
             }
 
@@ -101,6 +106,11 @@ namespace BarBack.Core.Flyweight.Definition
                     }
 
                     CacheObjects(relations);
+
+                    if (dqr.IsSuccessful)
+                    {
+                        TargetIDCache[id] = relations;
+                    }
                 }
             }
 
@@ -134,7 +144,7 @@ namespace BarBack.Core.Flyweight.Definition
             {
                 if (t.ID >= 0)
                 {
-                    if (t.SourceBarBackModelID >= 0)
+                    if (t.SourceBarBackModelID >= 0 && SourceIDCache.ContainsKey(t.SourceBarBackModelID))
                     {
                         if (!SourceIDCache.ContainsKey(t.SourceBarBackModelID))
                         {
@@ -147,7 +157,7 @@ namespace BarBack.Core.Flyweight.Definition
                         }
                     }
 
-                    if (t.TargetBarBackModelID >= 0)
+                    if (t.TargetBarBackModelID >= 0 && TargetIDCache.ContainsKey(t.TargetBarBackModelID))
                     {
                         if (!TargetIDCache.ContainsKey(t.TargetBarBackModelID))
                         {
