@@ -79,7 +79,7 @@ namespace BarBack.Page.Conversation
 				List<IConversationPart> parts = (List<IConversationPart>)part;
 				foreach (IConversationPart sp in parts)
 				{
-					await PostConversationPart(sp);
+					isPrompted |= await PostConversationPart(sp);
 				}
 			}
 			else if (part is ConversationPrompt)
