@@ -66,20 +66,20 @@ namespace BarBack.Utility
             }
             if (day != null)
             {
-                int daysInMonth = DateTime.DaysInMonth(d.Year, d.Month);
-                newDateTime = newDateTime.AddDays(((int)day < 1 ? 1 : Math.Min((int)day, daysInMonth)) - d.Day);
+                int daysInMonth = DateTime.DaysInMonth(newDateTime.Year, newDateTime.Month);
+                newDateTime = newDateTime.AddDays(((int)day < 1 ? 1 : Math.Min((int)day, daysInMonth)) - newDateTime.Day);
             }
             if (hour != null)
             {
-                newDateTime = newDateTime.AddHours(((int)hour < 1 ? 1 : Math.Min((int)hour, 23)) - d.Hour);
+                newDateTime = newDateTime.AddHours(((int)hour < 0 ? 0 : Math.Min((int)hour, 23)) - d.Hour);
             }
             if (minute != null)
             {
-                newDateTime = newDateTime.AddMinutes(((int)minute < 1 ? 1 : Math.Min((int)minute, 59)) - d.Minute);
+                newDateTime = newDateTime.AddMinutes(((int)minute < 0 ? 0 : Math.Min((int)minute, 59)) - d.Minute);
             }
             if (second != null)
             {
-                newDateTime = newDateTime.AddSeconds(((int)second < 1 ? 1 : Math.Min((int)second, 59)) - d.Second);
+                newDateTime = newDateTime.AddSeconds(((int)second < 0 ? 0 : Math.Min((int)second, 59)) - d.Second);
             }
             return newDateTime;
         }
@@ -330,6 +330,15 @@ namespace BarBack.Utility
             if (!countryCode.Equals(GeographyLaboratory.COUNTRY_CODE_UNITED_STATES) && !countryCode.Equals(GeographyLaboratory.COUNTRY_CODE_CANADA))
             {
                 return false;
+            }
+            if (countryCode.Equals(GeographyLaboratory.COUNTRY_CODE_CANADA))
+            {
+                if (d.Month != 10)
+                {
+                    return false;
+                }
+                DateTime firstMondayDateTime = GetNextDayOfWeekFromDate(new DateTime(d.Year, 9, 30), DayOfWeek.Monday);
+                return firstMondayDateTime.AddDays(7).Day == d.Day;
             }
             if (d.Month != 11)
             {
