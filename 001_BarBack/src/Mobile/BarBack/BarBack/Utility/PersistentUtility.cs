@@ -34,7 +34,7 @@ namespace BarBack.Utility
 
             DrinkCollection randomDrinks = new DrinkCollection(ownedDrinkCollection);
             randomDrinks.Remove(drinkOfTheDayKey); // Trying to remove same drink
-            IDrink randomDrink = randomDrinks.GetRandom();
+            IDrink randomDrink = randomDrinks.GetRandom() ?? ownedDrinkCollection.GetRandom();
             todPersistent.Data = randomDrink.ContextKey.ToString();
 
             BarBackPersistentData todSummaryPersistent = persistentFlyweight.GetByTag(BarBackPersistentData.TAG_DRINK_OF_THE_DAY_SUMMARY);
