@@ -55,7 +55,7 @@ namespace BarBack.Utility
             }
             else
             {
-                result = value.ToString();
+                result = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
             return result;
         }
