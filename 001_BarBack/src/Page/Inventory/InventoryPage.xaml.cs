@@ -443,10 +443,14 @@ namespace BarBack.Page.Inventory
             return liquorcollection;
         }
 
+        private FullObservableRangeCollection<BaseInventoryViewModel> searchedView;
+
         public FullObservableRangeCollection<BaseInventoryViewModel> SearchedView
         {
+            get => searchedView;
             set
             {
+                searchedView = value;
                 Device.InvokeOnMainThreadAsync(() => ListViewHeaderefresh());
             }
         }
