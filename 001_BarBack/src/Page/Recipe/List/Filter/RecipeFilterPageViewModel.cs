@@ -519,13 +519,13 @@ namespace BarBack.Page.Recipe.List.Filter
                 x.IsChecked = selectedFlavors != null && selectedFlavors.Any(y => x.Data.Tag.Equals(y.Tag)));
         }
 
-        private void OnFilterItemSelected() => Task.Run(() => UpdateFooterAsync());
+        private void OnFilterItemSelected() => UpdateFooterAsync();
 
         private void UpdateFooter() => UpdateFooterAsync();
 
         private async void UpdateFooterAsync()
         {
-            await Task.Run(() => FlushIntoFilter());
+            FlushIntoFilter();
             int numFilters = InProgressFilter.FilterCount;
             FiltersApplied = $"{(numFilters == 1 ? "1 filter" : $"{numFilters} filters")} applied";
             try
