@@ -69,7 +69,10 @@ namespace BarBack.Page.Recipe.List
 						PerformSearch(e.NewTextValue);
 
 						// Scroll to top of list.
-						RecipeCollectionView.ScrollTo(0, position: ScrollToPosition.Start, animate: true);
+						if (PageViewModel.RecipeCollection.DrinkCollection.Count != 0)
+						{
+							RecipeCollectionView.ScrollTo(0, position: ScrollToPosition.Start, animate: true);
+						}
 					},
 					CancellationToken.None,
 					TaskContinuationOptions.OnlyOnRanToCompletion,
