@@ -54,8 +54,12 @@ namespace BarBack.Page.Recipe.Result
             List<RecipeViewModel> viewModels = RecipeViewModelAdapter.ToViewModel(recommedations);
 
             // first Item goes to menu
-            RecipeViewModel menuViewModel = viewModels[0];
-            viewModels.RemoveAt(0);
+            RecipeViewModel menuViewModel = null;
+            if (viewModels.Count > 0)
+            {
+                menuViewModel = viewModels[0];
+                viewModels.RemoveAt(0);
+            }
 
             this.PageViewModel = new RecipeResultPageViewModel(menuViewModel, viewModels);
             this.BindingContext = this.PageViewModel;
