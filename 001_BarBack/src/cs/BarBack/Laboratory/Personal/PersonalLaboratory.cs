@@ -118,11 +118,12 @@ namespace BarBack.Laboratory.Personal
                     drinkTypes.RemoveAt(0);
                     collection = BuildCollection(drinkCollection, drinkType);
                 }
-                if (collection == null && drinkPackContexts.Count > 0 && roll == 3 && MathUtility.Probability(1 - featuredPacks.Count * 0.5f))
+                if (collection == null && drinkPackContexts.Count > 0 && roll == 3)
                 {
                     BarBackDrinkPackContext pack = drinkPackContexts[0];
                     drinkPackContexts.RemoveAt(0);
-                    collection = BuildCollection(drinkCollection, pack);
+                    if (MathUtility.Probability(1 - featuredPacks.Count * 0.5f))
+                        collection = BuildCollection(drinkCollection, pack);
                 }
                 if (collection == null && spirits.Count > 0 && roll == 4)
                 {
