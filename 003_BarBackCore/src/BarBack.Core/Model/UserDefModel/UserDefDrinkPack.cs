@@ -84,7 +84,8 @@ namespace BarBack.Core.Model.UserDefModel
                     querySelectValues.Add(DB_COLUMN_NAME_DESC, Description);
                 if (Subdescription != null)
                     querySelectValues.Add(DB_COLUMN_NAME_SUB_DESC, Subdescription);
-                querySelectValues.Add(DB_COLUMN_NAME_TIMESTAMP, Timestamp);
+                if (Timestamp != default(DateTime))
+                    querySelectValues.Add(DB_COLUMN_NAME_TIMESTAMP, Timestamp);
                 return querySelectValues;
             }
         }
