@@ -102,7 +102,7 @@ namespace BarBack.Core.Model.BarBackModel
 
         string IDatabaseRecord.DatabaseTablePKeyColumnName => DB_COLUMN_NAME_PKEY;
 
-        string IDatabaseRecordWithTag.DatabaseTableTagColumnName => null;
+        string IDatabaseRecordWithTag.DatabaseTableTagColumnName => DB_COLUMN_NAME_TAG;
 
         string IDatabaseRecord.DatabaseTableColumnPrefix => DB_COLUMN_NAME_PREFIX;
 
