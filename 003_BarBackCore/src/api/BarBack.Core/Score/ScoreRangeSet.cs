@@ -106,7 +106,7 @@ namespace BarBack.Core.Score
                     else if (curScoreRange != null && checkScoreRange == null)
                         Ranges[tag] = new ScoreRange(curScoreRange.LowerBound / 2, curScoreRange.UpperBound / 2);
                     else if (curScoreRange == null && checkScoreRange != null)
-                        Ranges.Add(tag, new ScoreRange(checkScoreRange.LowerBound / 2, checkScoreRange.UpperBound / 2));
+                        Ranges.Add(tag, new ScoreRange(-checkScoreRange.LowerBound / 2, -checkScoreRange.UpperBound / 2));
                 }
                 else
                 {
