@@ -81,7 +81,9 @@ namespace BarBack.Core.Score
         {
             if (Count == 0) return new ScoreSet();
 
-            ScoreSet sum = this[0];
+            ScoreSet sum = new ScoreSet();
+            foreach (var key in ScoreSet.Tags)
+                sum.SetScore(key, this[0].GetScore(key));
             for (int i = 1; i < Count; i++)
                 sum.Add(this[i]);
 
