@@ -63,6 +63,7 @@ namespace BarBack.Domain.Drink.Filter.Directional
                     if (!IsInclusive)
                     {
                         InclusiveValues = new List<ScoredDescription>(filter.InclusiveValues);
+                        ExclusiveValues?.RemoveAll(y => InclusiveValues.Any(x => x.Tag.Equals(y.Tag)));
                     }
                     else
                     {
