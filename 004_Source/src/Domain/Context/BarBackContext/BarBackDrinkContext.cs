@@ -39,11 +39,11 @@ namespace BarBack.Domain.Context.BarBackContext
 
                     BarBackInstruction lk = new BarBackInstruction(ID);
                     instructions = fw.GetByObject(lk);
-                    instructions = instructions.OrderBy(x => x.Order).ToList();
+                    instructions = instructions?.OrderBy(x => x.Order).ToList();
 
                     if (instructions == null)
                     {
-                        instructions = fw.GetByID(instructions.Select(x => x.ID).ToList());
+                        instructions = new List<BarBackInstruction>();
                     }
 
                     var list = new List<IDrinkInstruction>();
