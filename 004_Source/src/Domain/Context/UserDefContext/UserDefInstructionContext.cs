@@ -49,6 +49,7 @@ namespace BarBack.Domain.Context.UserDefContext
             : this()
         {
             Model = i;
+            InnerModel = i;
 
             DetermineHasIgnored();
         }
