@@ -334,6 +334,12 @@ namespace BarBack.Domain.Laboratory
 				return false;
 			}
 
+			if (country.Equals(COUNTRY_CODE_CANADA))
+			{ // second monday of october
+				return d.Month == 10 && d.DayOfWeek == DayOfWeek.Monday &&
+					   d.Day >= 8 && d.Day <= 14;
+			}
+
 			if (d.Month != 11)
 			{ // this would be the only month this can occur in
 				return false;
