@@ -80,7 +80,6 @@ namespace BarBack.Infrastructure
             
             // If query fails, likely needs a update. In order to get the most up to date update, we need to close the Database Adapter
             Close();
-            PreferenceManager.SetLastDatabaseVersion(DatabaseAssetInfo.Source, 1);
             Open();
 
             TryExecuteQuery(q, out result);
