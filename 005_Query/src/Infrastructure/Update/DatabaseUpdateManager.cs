@@ -70,6 +70,8 @@ namespace BarBack.Infrastructure.Update
 				lastVersion = 1;
 			}
 
+			bool failed = false;
+
 			// Loop through and execute the update scripts that are before and include the version we're on.
 			foreach (var script in UpdateScripts.Where(x => x.Source == info.Source && x.Version > lastVersion && x.Version <= info.Version).OrderBy(x => x.Version).ToList())
 			{
@@ -82,17 +84,22 @@ namespace BarBack.Infrastructure.Update
 						if (string.IsNullOrEmpty(queryString)) { continue; }
 
 						var result = adapter.ExecuteQuery(queryString);
-						if (!result.IsSuccessful) { break; }
+						if (!result.IsSuccessful) { failed = true; break; }
 					}
 				}
 				catch (Exception)
 				{
 					// Fail it but don't crash.
+					failed = true;
 				}
+
+				if (failed) { break; }
+
+				lastVersion = script.Version;
 			}
 
-			// Finally save the new version we've updated to.
-			PreferenceManager.SetLastDatabaseVersion(info.Source, info.Version);
+			// Finally save the version we've updated to.
+			PreferenceManager.SetLastDatabaseVersion(info.Source, failed ? lastVersion : info.Version);
 		}
 
 		private static List<DatabaseUpdateScript> GetUserUpdateScripts()
