@@ -49,7 +49,7 @@ namespace BarBack.Infrastructure.Query
 
 					returnColumns += ReturnColumns[i];
 				}
-				query += returnColumns;
+				query += returnColumns + " ";
 			}
 			else
 			{
