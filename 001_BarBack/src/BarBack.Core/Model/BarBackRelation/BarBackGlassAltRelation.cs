@@ -38,6 +38,7 @@ namespace BarBack.Core.Model.BarBackRelation
             this.ID = -1;
             this.SourceBarBackModelID = -1;
             this.TargetBarBackModelID = -1;
+            this.Priority = -1;
         }
         // ---------------------------------------------------------------------
         // BarBackModelIdAndName
