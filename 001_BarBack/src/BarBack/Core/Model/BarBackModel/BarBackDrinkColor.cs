@@ -173,7 +173,7 @@ namespace BarBack.Core.Model.BarBackModel
         {
             get
             {
-                return null;
+                return DB_COLUMN_NAME_TAG;
             }
         }
 
