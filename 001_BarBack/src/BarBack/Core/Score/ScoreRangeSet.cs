@@ -173,7 +173,7 @@ namespace BarBack.Core.Score
                     }
                     else if (myValue == null && otherValue != null)
                     {
-                        Ranges.Add(tag, new ScoreRange(otherValue.LowerBound / 2f, otherValue.UpperBound / 2f));
+                        Ranges.Add(tag, new ScoreRange(-otherValue.LowerBound / 2f, -otherValue.UpperBound / 2f));
                     }
                 }
                 else if (myValue != null && otherValue != null)
