@@ -54,6 +54,7 @@ namespace BarBack.Core.Drink.Filter.Directional
                     {
 
                         InclusiveValues = new List<ScoredDescription>(filter.InclusiveValues);
+                        ExclusiveValues?.RemoveAll(y => InclusiveValues.Any(x => x.Tag.Equals(y.Tag)));
 
                     }
                     else
