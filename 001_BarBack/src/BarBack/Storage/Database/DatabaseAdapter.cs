@@ -58,7 +58,6 @@ namespace BarBack.Storage.Database
             if (TryExecuteQuery(q, out queryResult)) return queryResult;
             
             Close();
-            PreferenceManager.SetLastDatabaseVersion(DatabaseAssetInfo.Source, 1);
             Open();
             TryExecuteQuery(q, out queryResult);
             
