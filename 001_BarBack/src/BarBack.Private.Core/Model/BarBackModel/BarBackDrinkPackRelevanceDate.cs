@@ -53,7 +53,9 @@ namespace BarBack.Core.Model.BarBackModel
                 if (StartDateMonth < 0 || StartDateDay < 0)
                     return DateTime.MinValue;
 
-                return DateUtility.CreateDate(DateTime.Now.Year, StartDateMonth, StartDateDay, START_DATE_H, START_DATE_M, START_DATE_S);
+                int year = SpansYearEnd() && IsNowOnOrBeforeEndDay() ? DateTime.Now.Year - 1 : DateTime.Now.Year;
+
+                return DateUtility.CreateDate(year, StartDateMonth, StartDateDay, START_DATE_H, START_DATE_M, START_DATE_S);
             }
         }
 
@@ -64,8 +66,24 @@ namespace BarBack.Core.Model.BarBackModel
                 if (EndDateMonth < 0 || EndDateDay < 0)
                     return DateTime.MinValue;
 
-                return DateUtility.CreateDate(DateTime.Now.Year, EndDateMonth, EndDateDay, END_DATE_H, END_DATE_M, END_DATE_S);
+                int year = SpansYearEnd() && !IsNowOnOrBeforeEndDay() ? DateTime.Now.Year + 1 : DateTime.Now.Year;
+
+                return DateUtility.CreateDate(year, EndDateMonth, EndDateDay, END_DATE_H, END_DATE_M, END_DATE_S);
             }
+        }
+
+        private bool SpansYearEnd()
+        {
+            if (StartDateMonth < 0 || StartDateDay < 0 || EndDateMonth < 0 || EndDateDay < 0)
+                return false;
+
+            return EndDateMonth < StartDateMonth || (EndDateMonth == StartDateMonth && EndDateDay < StartDateDay);
+        }
+
+        private bool IsNowOnOrBeforeEndDay()
+        {
+            DateTime now = DateTime.Now;
+            return now.Month < EndDateMonth || (now.Month == EndDateMonth && now.Day <= EndDateDay);
         }
 
         public BarBackDrinkPackRelevanceDate() 
