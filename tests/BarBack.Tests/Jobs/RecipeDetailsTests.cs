@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using Android.Views;
@@ -146,6 +147,25 @@ namespace BarBack.Tests.Jobs
 
             phone.Back();
             Assert.False(KeptAwake(phone));
+        }
+
+        [Fact]
+        public void APhoneWithADecimalCommaReadsTheSameSizes()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Phone phone = Phone.Install();
+                OpenPreview(phone, "Cuba Libre");
+                phone.Tap("VIEW DETAILS");
+                AssertLines(phone, "Large (6 oz)", "Light, 13,3% (27 proof)", "1,3 standard drinks");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         [Fact]
