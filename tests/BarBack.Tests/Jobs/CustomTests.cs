@@ -17,7 +17,7 @@ using Xunit;
 namespace BarBack.Tests.Jobs
 {
     /// <summary>
-    /// Custom packs and custom recipes (J16 to J20): from the Recipe Book's "Custom", as a user would
+    /// Custom packs and custom recipes: from the Recipe Book's "Custom", as a user would
     /// </summary>
     public class CustomTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace BarBack.Tests.Jobs
 {
     /// <summary>
-    /// J1: the Home dashboard (welcome, drink of the day, reminders, quote, packs, shortcuts)
+    /// The Home dashboard (welcome, drink of the day, reminders, quote, packs, shortcuts)
     /// </summary>
     public class HomeTests
     {

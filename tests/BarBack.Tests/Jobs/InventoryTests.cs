@@ -18,7 +18,7 @@ using Xunit;
 namespace BarBack.Tests.Jobs
 {
     /// <summary>
-    /// J9: the inventory of what the user owns. The seeded starter bar has Ice and Vodka but neither the Rocks Glass
+    /// The inventory of what the user owns. The seeded starter bar has Ice and Vodka but neither the Rocks Glass
     /// nor Coffee Liqueur, so the Black Russian (Happy Hour: Rocks Glass, Ice, Vodka, Coffee Liqueur) is not in stock.
     /// </summary>
     public class InventoryTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace BarBack.Tests.Jobs
 {
     /// <summary>
-    /// The recipe book (J2), the recipe list with its name search (J3) and the filter (J4)
+    /// The recipe book, the recipe list with its name search and the filter
     /// </summary>
     public class RecipeBookTests
     {

@@ -23,7 +23,7 @@ using Xunit;
 namespace BarBack.Tests.Jobs
 {
     /// <summary>
-    /// J5 recipe preview, J6 recipe details, J7 bookmarks, J8 notes
+    /// Recipe preview, recipe details, bookmarks, notes
     /// </summary>
     public class RecipeDetailsTests
     {
