@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace BarBack.Resource.DataTemplate {
     public partial class RecipeDataTemplates {
-        private sealed partial class ar {
+        private sealed partial class FilterItemTemplate {
             internal object LoadDataTemplate () {
                 global::Xamarin.Forms.Grid rootGrid = new global::Xamarin.Forms.Grid();
                 rootGrid.RowDefinitions.Add(new global::Xamarin.Forms.RowDefinition { Height = global::Xamarin.Forms.GridLength.Auto });

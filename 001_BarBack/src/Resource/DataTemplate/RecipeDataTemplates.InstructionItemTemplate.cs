@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace BarBack.Resource.DataTemplate {
 	public partial class RecipeDataTemplates : ResourceDictionary {
 		
-		private sealed partial class au {
+		private sealed partial class InstructionItemTemplate {
 			internal object[] parentValues;
 			
 			internal object LoadDataTemplate() {

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace BarBack.Resource.DataTemplate {
     public partial class RecipeDataTemplates : global::Xamarin.Forms.ResourceDictionary {
 
-        private sealed partial class ap {
+        private sealed partial class RecipeCollectionItemTemplate {
 
             internal object LoadDataTemplate () {
                 var cardRow = new StackLayout { Orientation = StackOrientation.Horizontal };
