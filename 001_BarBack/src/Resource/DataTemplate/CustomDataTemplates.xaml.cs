@@ -13,7 +13,7 @@ namespace BarBack.Resource.DataTemplate
             Add("DATA_TEMPLATE_PACK_LIST_CUSTOM", new Xamarin.Forms.DataTemplate(LoadCustomPackTemplate));
             Add("DATA_TEMPLATE_RECIPE_LIST_CUSTOM", LoadDataTemplate());
             Add("DATA_TEMPLATE_EDITOR_INGREDIENT_ENTRY", new Xamarin.Forms.DataTemplate(() => new IngredientEntryTemplateLoader().LoadDataTemplate()));
-            Add("DATA_TEMPLATE_EDITOR_INGREDIENT_QUANTITY_ENTRY", new Xamarin.Forms.DataTemplate(() => new ad { parentValues = new object[] { this } }.LoadDataTemplate()));
+            Add("DATA_TEMPLATE_EDITOR_INGREDIENT_QUANTITY_ENTRY", new Xamarin.Forms.DataTemplate(() => new IngredientQuantityEntryTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate()));
         }
 
         // Card shown for a custom pack: icon, name, optional subdescription and the view/edit/delete actions.

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 namespace BarBack.Resource.DataTemplate {
 	public partial class CustomDataTemplates : ResourceDictionary {
 
-		private sealed partial class ad {
+		private sealed partial class IngredientQuantityEntryTemplateLoader {
 			internal object[] parentValues;
 
 			internal object LoadDataTemplate () {
