@@ -38,7 +38,7 @@ namespace BarBack.Page.Home
         public static int DRINK_PACK_HIGHLIGHT_SIZE_MIN = 5;
 
         // The amount of days to be inactive in the inventory before a reminder to update inventory is delivered.
-        public static int REMINDER_DAYS_INVENTORY_UDPATE = 14;
+        public static int REMINDER_DAYS_INVENTORY_UPDATE = 14;
 
         // The amount of days to be inactive with chat before taking the BarBack for suggestions
         public static int REMINDER_DAYS_ASK_THE_BARBACK = 28;
@@ -626,7 +626,7 @@ namespace BarBack.Page.Home
                 DateTime inventoryUpdate = PersistentUtility.GetLastInventoryUpdate();
                 int days = (DateTime.Now - inventoryUpdate).Days;
 
-                if (days > REMINDER_DAYS_INVENTORY_UDPATE)
+                if (days > REMINDER_DAYS_INVENTORY_UPDATE)
                 {
                     ReminderViewModel model = new ReminderViewModel("Refresh the inventory", $"The inventory hasn't been updated in {days} days");
                     model.OnDismissCommand = new Command

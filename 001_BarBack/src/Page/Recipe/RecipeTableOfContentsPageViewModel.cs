@@ -22,7 +22,7 @@ namespace BarBack.Page.Recipe
     {
       public static int COLLECTION_SIZE_MAX = 10;
       public static int DRINK_PACK_HIGHLIGHT_SIZE_MIN = 5;
-      public static int REMINDER_DAYS_INVENTORY_UDPATE = 14;
+      public static int REMINDER_DAYS_INVENTORY_UPDATE = 14;
       public static int REMINDER_DAYS_ASK_THE_BARBACK = 28;
       public static int REMINDER_DAYS_DRINK_PACK = 28;
 

@@ -42,7 +42,7 @@ namespace BarBack.Core.Model.UserDefModel
 
         #endregion
 
-        #region ProperTeye
+        #region Properties
 
         public string Description { get; set; }
 

@@ -44,14 +44,14 @@ namespace BarBack.Page.Recipe.Result
             parameter.SetResultsSize(resultSize);
             parameter.NormalizeFlavors = true;
 
-            DrinkCollection recommedations = RecommendLaboratory.GetRecommendations(parameter);
+            DrinkCollection recommendations = RecommendLaboratory.GetRecommendations(parameter);
 
-            if (recommedations.Count == 0)
+            if (recommendations.Count == 0)
             {
-                recommedations = filteredDrinks.GetRandom(resultSize);
+                recommendations = filteredDrinks.GetRandom(resultSize);
             }
 
-            List<RecipeViewModel> viewModels = RecipeViewModelAdapter.ToViewModel(recommedations);
+            List<RecipeViewModel> viewModels = RecipeViewModelAdapter.ToViewModel(recommendations);
 
             // first Item goes to menu
             RecipeViewModel menuViewModel = null;
