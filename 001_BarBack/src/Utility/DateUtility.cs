@@ -1,8 +1,6 @@
 using System;
 using BarBack.Laboratory;
 
-using DateTimeBarBack = BarBack.Utility.DateUtility;
-
 namespace BarBack.Utility
 {
     public static class DateUtility
@@ -89,7 +87,7 @@ namespace BarBack.Utility
             DateTime newDateTime = d;
             do
             {
-                newDateTime = DateTimeBarBack.ManipulateDate(newDateTime, 0, 0, 1);
+                newDateTime = ManipulateDate(newDateTime, 0, 0, 1);
             } while (newDateTime.DayOfWeek != dayOfWeek);
             return newDateTime;
         }
