@@ -146,11 +146,6 @@ namespace BarBack.Core.Flyweight.Definition
                 {
                     if (t.SourceBarBackModelID >= 0 && SourceIDCache.ContainsKey(t.SourceBarBackModelID))
                     {
-                        if (!SourceIDCache.ContainsKey(t.SourceBarBackModelID))
-                        {
-                            SourceIDCache.Add(t.SourceBarBackModelID, new List<T>());
-                        }
-
                         if (!SourceIDCache[t.SourceBarBackModelID].Any(x => x.ID == t.ID))
                         {
                             SourceIDCache[t.SourceBarBackModelID].Add(t);
@@ -159,11 +154,6 @@ namespace BarBack.Core.Flyweight.Definition
 
                     if (t.TargetBarBackModelID >= 0 && TargetIDCache.ContainsKey(t.TargetBarBackModelID))
                     {
-                        if (!TargetIDCache.ContainsKey(t.TargetBarBackModelID))
-                        {
-                            TargetIDCache.Add(t.TargetBarBackModelID, new List<T>());
-                        }
-
                         if (!TargetIDCache[t.TargetBarBackModelID].Any(x => x.ID == t.ID))
                         {
                             TargetIDCache[t.TargetBarBackModelID].Add(t);
