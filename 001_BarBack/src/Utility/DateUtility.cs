@@ -129,12 +129,12 @@ namespace BarBack.Utility
 
         public static bool IsRightAfterMidnight(DateTime d)
         {
-            return d.Hour > 0 && d.Hour <= 2;
+            return d.Hour >= 0 && d.Hour <= 2;
         }
 
         public static bool IsCloseToMidnight(DateTime d)
         {
-            return d.Hour > 23 && d.Hour <= 24;
+            return d.Hour > 22 && d.Hour <= 23;
         }
 
         public static bool IsMorning(DateTime d)
