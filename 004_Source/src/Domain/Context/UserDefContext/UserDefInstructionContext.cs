@@ -60,7 +60,7 @@ namespace BarBack.Domain.Context.UserDefContext
 
         #region IContext
 
-        public UserDefInstruction Model { get; private set; }
+        public UserDefInstruction Model { get => (UserDefInstruction)InnerModel; private set => InnerModel = value; }
 
         IUserDefModel IContext<IUserDefModel>.Model => Model;
 
