@@ -49,7 +49,6 @@ namespace BarBack.Domain.Context.UserDefContext
             : this()
         {
             Model = i;
-            InnerModel = i;
 
             DetermineHasIgnored();
         }
